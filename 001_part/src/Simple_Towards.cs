@@ -4,6 +4,10 @@ using UnityEngine;
 [Serializable]
 public partial class Simple_Towards : MonoBehaviour
 {
+	// Two barriers under one holder t; ts is the title camera that shakes on each respawn.
+	public Transform child, child_2, t;
+	public TitleScript ts;
+
 	public Simple_Towards()
 	{
 	}

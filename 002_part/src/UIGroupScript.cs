@@ -76,8 +76,7 @@ public class UIGroupScript : MonoBehaviour
     {
         if (TitleScript.selected == t)
         {
-            // The axis name must match an Input Manager entry spelled exactly like this.
-            h = Input.GetAxis("Horisontal");
+            h = Input.GetAxis("Horizontal");
             v = Input.GetAxis("Vertical");
 
             // Holding the stick moves once at once and then repeats. h_timer grows 5 per second,

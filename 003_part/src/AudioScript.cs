@@ -63,6 +63,9 @@ public class BarrierScript : MonoBehaviour
 
     private bool eStart;
 
+    // The index 6 tutorial turns it off while it talks and on again after.
+    public bool on = true;
+
     public BarrierScript()
     {
     }

@@ -367,6 +367,19 @@ public class CameraScript : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Types line into text a few characters (step) every 0.05 s. With keep, the line follows the
+	/// text already shown; otherwise the text is cleared first.
+	/// </summary>
+	public static IEnumerator Type(UnityEngine.UI.Text text, string line, int step, bool keep) {
+		if (!keep)
+			text.text = string.Empty;
+		for (int i = 0; i < line.Length; i += step) {
+			text.text += line.Substring(i, Math.Min(step, line.Length - i));
+			yield return new WaitForSeconds(0.05f);
+		}
+	}
+
+	/// <summary>
 	/// Turning off the chase view and setting end makes GradientUpdate fade the sky to black for
 	/// one second before the next scene loads.
 	/// </summary>

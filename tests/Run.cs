@@ -1,0 +1,27 @@
+using System.Diagnostics;
+
+// Starts the game as the README does (the host program, an input script on standard input) in a
+// process of its own, since the game keeps its state in statics.
+public static class Run
+{
+    public static string NewData() => Directory.CreateTempSubdirectory("game").FullName;
+
+    public static string Game(string data, string script, params string[] options)
+    {
+        var host = Path.Combine(AppContext.BaseDirectory, "Example.dll");
+        var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+        foreach (var a in new[] { host, "--data", data, "--seed", "1" }.Concat(options)) psi.ArgumentList.Add(a);
+        using var p = Process.Start(psi);
+        p.StandardInput.Write(script);
+        p.StandardInput.Close();
+        var output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return output;
+    }
+
+    public static void Prefs(string data, params string[] lines) =>
+        File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), lines.Select(l => l.Replace(' ', '\t')));
+
+    public static string Pref(string data, string key) =>
+        File.ReadAllLines(Path.Combine(data, "PlayerPrefs.txt")).Select(l => l.Split('\t')).Where(p => p[1] == key).Select(p => p[2]).FirstOrDefault();
+}

@@ -80,7 +80,7 @@ public static class Program
             foreach (var t in go.GetComponents<TextMesh>().Where(t => t.text != ""))
                 Engine.output($"  {go.name}: {t.text.Replace("\n", " / ")}");
             foreach (var i in go.GetComponents<Image>().Where(i => i.sprite && i.color.a > 0))
-                Engine.output($"  {go.name}: {i.sprite.name}");
+                Engine.output($"  {go.name}: {i.sprite.name}{(i.fillAmount == 1 ? "" : $" {Mathf.RoundToInt(i.fillAmount * 100)}%")}{(i.color == Color.white ? "" : " (" + Name(i.color) + ")")}");
         }
     }
 

@@ -153,30 +153,33 @@ public static class Scenes
         Add<TitleLine>(line).mf = mf;
 
         var canvas = Obj("Canvas");
-        var top = Obj("Top menu", canvas.transform, active: false);
-        var menu = Add<UIManagerTitle>(top);
-        ts.top_menu = top;
-        menu.buttons = new[] { "options", "controls", "quit" }.Select(n => Label(n + " button", top.transform, n)).ToArray();
-        menu.crashed_cam = cam;
-        menu.track_card = Label("Track card", canvas.transform, "title music");
-        menu.track_card_t = (RectTransform)menu.track_card.transform;
-        menu.track_bar = Add<Image>(menu.track_card.gameObject);
-
+        // The panels come before the menu: their Update runs first, so the Accept that opens the
+        // options panel is not read again by it in the same frame.
         var options = Obj("Options panel", canvas.transform);
         Add<CanvasGroup>(options).alpha = 0;
         Add<ControlScript>(options);
         var om = Add<OptionsManager>(options);
-        om.top_menu = top.transform;
         om.labels = new[] { "global volume", "music volume", "display setup" }.Select(n => Label(n, options.transform, n)).ToArray();
         om.bars = om.labels.Select(l => Add<Image>(Obj(l.name + " bar", options.transform))).ToArray();
+        foreach (var bar in om.bars) bar.sprite = Sprite("bar");
         Add<UIGroupScript>(options).buttons = om.labels;
-        menu.options = options;
 
         var controls = Obj("Controls panel", canvas.transform);
         Add<CanvasGroup>(controls).alpha = 0;
         Add<ControlScript>(controls);
         Label("Controls", controls.transform, "controls 1 / controls 2 / controls 3");
+        var top = Obj("Top menu", canvas.transform, active: false);
+        var menu = Add<UIManagerTitle>(top);
+        ts.top_menu = top;
+        menu.buttons = new[] { "options", "controls", "quit" }.Select(n => Label(n + " button", top.transform, n)).ToArray();
+        menu.crashed_cam = cam;
+        menu.options = options;
         menu.controls = controls;
+        menu.track_card = Label("Track card", canvas.transform, "title music");
+        menu.track_card_t = (RectTransform)menu.track_card.transform;
+        menu.track_bar = Add<Image>(menu.track_card.gameObject);
+
+        om.top_menu = top.transform;
     }
 
     // The level scene: the car, the barriers, the enemy, the timer, and the crash screen.

@@ -20,7 +20,8 @@ public static class Run
     }
 
     public static void Prefs(string data, params string[] lines) =>
-        File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), lines.Select(l => l.Replace(' ', '\t')));
+        File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), lines.Select(l =>
+            l[..l.IndexOf(' ')] + "\t" + l[(l.IndexOf(' ') + 1)..l.LastIndexOf(' ')] + "\t" + l[(l.LastIndexOf(' ') + 1)..]));
 
     public static string Pref(string data, string key) =>
         File.ReadAllLines(Path.Combine(data, "PlayerPrefs.txt")).Select(l => l.Split('\t')).Where(p => p[1] == key).Select(p => p[2]).FirstOrDefault();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 
+[Collection("engine")]
 public class SaveFileTests
 {
     [Fact]

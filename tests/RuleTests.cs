@@ -1,0 +1,52 @@
+using UnityEngine;
+using Xunit;
+
+// Rules that the title and its sounds rest on, on the scripts themselves (in this process).
+[Collection("engine")]
+public class RuleTests
+{
+    [Fact]
+    public void ATitleBarrierAtTheCameraGoesBackTwoToThreeThousandWithANewHeightAndShakes()
+    {
+        var holder = new GameObject("holder");
+        var st = holder.AddComponent<Simple_Towards>();
+        st.t = holder.transform;
+        st.child = new GameObject("a").transform;
+        st.child.parent = holder.transform;
+        st.child.localPosition = new Vector3(0, 0, 50);
+        st.child_2 = new GameObject("b").transform;
+        st.child_2.parent = holder.transform;
+        st.child_2.localPosition = new Vector3(0, 0, 2500);
+        var cam = new GameObject("camera");
+        st.ts = cam.AddComponent<TitleScript>();
+        st.ts.p_sparks = cam.AddComponent<ParticleSystem>();
+
+        st.Update();
+
+        Assert.InRange(st.child.localPosition.z, 2000, 3000);
+        Assert.Equal(2500, st.child_2.localPosition.z);
+        Assert.InRange(holder.transform.position.y, 0.5f, 1.5f);
+        Assert.InRange(st.ts.shakeMgt, 0.5f, 1.25f);
+    }
+
+    [Fact]
+    public void RepeatingASoundRaisesThePitchAndTakesAnIdleSource()
+    {
+        var go = new GameObject("sound");
+        SoundManager.sources = new[] { go.AddComponent<AudioSource>(), go.AddComponent<AudioSource>() };
+        SoundManager.static_sounds = new[] { new AudioClip("a", 5), new AudioClip("b", 5) };
+        SoundManager.timer = 0;
+
+        SoundManager.PlaySound(1);
+        float pitch = SoundManager.sources[0].pitch;
+        Assert.InRange(pitch, 0.9f, 1.1f);
+        Assert.True(SoundManager.sources[1].isPlaying);
+        SoundManager.PlaySound(1);
+        Assert.Equal(pitch + 0.05f, SoundManager.sources[0].pitch, 4);
+        Assert.True(SoundManager.sources[0].isPlaying);
+
+        // All busy: source 0 is stopped and reused.
+        SoundManager.PlaySound(0);
+        Assert.Equal("a", SoundManager.sources[0].clip.name);
+    }
+}

@@ -77,7 +77,7 @@ public static class Program
             if (Hidden(go)) continue;
             foreach (var t in go.GetComponents<Text>().Where(t => t.text != "" && t.color.a > 0))
                 Engine.output($"  {go.name}: {t.text.Replace("\n", " / ")}{(t.color == Color.white ? "" : " (" + Name(t.color) + ")")}");
-            foreach (var t in go.GetComponents<TextMesh>().Where(t => t.text != ""))
+            foreach (var t in go.GetComponents<TextMesh>().Where(t => t.text != "" && t.color.a > 0))
                 Engine.output($"  {go.name}: {t.text.Replace("\n", " / ")}");
             foreach (var i in go.GetComponents<Image>().Where(i => i.sprite && i.color.a > 0))
                 Engine.output($"  {go.name}: {i.sprite.name}{(i.fillAmount == 1 ? "" : $" {Mathf.RoundToInt(i.fillAmount * 100)}%")}{(i.color == Color.white ? "" : " (" + Name(i.color) + ")")}");

@@ -266,7 +266,8 @@ namespace Steamworks
         public static bool SetAchievement(string pchName)
         {
             var rows = SteamAPI.Read(Achievements);
-            if (!rows.Any(r => r[0] == SteamAPI.UserName && r[1] == pchName)) rows.Add(new[] { SteamAPI.UserName, pchName });
+            if (rows.Any(r => r[0] == SteamAPI.UserName && r[1] == pchName)) return true;
+            rows.Add(new[] { SteamAPI.UserName, pchName });
             SteamAPI.Write(Achievements, rows);
             unstored.Add(pchName);
             return true;

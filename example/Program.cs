@@ -60,8 +60,9 @@ public static class Program
             case "key": Input.PressKey(Enum.Parse<KeyCode>(w[1]), w.Skip(2).Select(Enum.Parse<KeyCode>)); break;
             case "touch": Input.Touch(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)); break;
             case "click":
-                var target = GameObject.Find(w[1]);
-                if (target) target.SendMessage(w[2]); else Engine.output($"[{Engine.RealTime:F2}] ERROR click: no active object {w[1]}");
+                var name = string.Join(" ", w[1..^1]);
+                var target = GameObject.Find(name);
+                if (target) target.SendMessage(w[^1]); else Engine.output($"[{Engine.RealTime:F2}] ERROR click: no active object {name}");
                 break;
             case "show": Show(); break;
             default: Engine.output($"[{Engine.RealTime:F2}] ERROR unknown command {w[0]}"); break;
@@ -76,11 +77,11 @@ public static class Program
         {
             if (Hidden(go)) continue;
             foreach (var t in go.GetComponents<Text>().Where(t => t.text != "" && t.color.a > 0))
-                Engine.output($"  {go.name}: {t.text.Replace("\n", " / ")}{(t.color == Color.white ? "" : " (" + Name(t.color) + ")")}");
+                Engine.output($"  {go.name}: {t.text.Replace("\n", " / ")}{Name(t.color)}");
             foreach (var t in go.GetComponents<TextMesh>().Where(t => t.text != "" && t.color.a > 0))
                 Engine.output($"  {go.name}: {t.text.Replace("\n", " / ")}");
             foreach (var i in go.GetComponents<Image>().Where(i => i.sprite && i.color.a > 0))
-                Engine.output($"  {go.name}: {i.sprite.name}{(i.fillAmount == 1 ? "" : $" {Mathf.RoundToInt(i.fillAmount * 100)}%")}{(i.color == Color.white ? "" : " (" + Name(i.color) + ")")}");
+                Engine.output($"  {go.name}: {i.sprite.name}{(i.fillAmount == 1 ? "" : $" {Mathf.RoundToInt(i.fillAmount * 100)}%")}{Name(i.color)}");
         }
     }
 
@@ -92,10 +93,12 @@ public static class Program
         return false;
     }
 
+    // " (yellow)" for a colour near a named one, " (#rrggbb)" for another, nothing for white.
     static string Name(Color c)
     {
-        var named = new Dictionary<string, Color> { ["yellow"] = Color.yellow, ["cyan"] = Color.cyan, ["grey"] = Color.grey, ["black"] = Color.black, ["green"] = Color.green, ["magenta"] = Color.magenta };
+        var named = new Dictionary<string, Color> { [""] = Color.white, ["yellow"] = Color.yellow, ["cyan"] = Color.cyan, ["grey"] = Color.grey, ["black"] = Color.black, ["green"] = Color.green, ["magenta"] = Color.magenta };
         var near = named.OrderBy(n => Math.Abs(n.Value.r - c.r) + Math.Abs(n.Value.g - c.g) + Math.Abs(n.Value.b - c.b)).First();
-        return Math.Abs(near.Value.r - c.r) + Math.Abs(near.Value.g - c.g) + Math.Abs(near.Value.b - c.b) < 0.3f ? near.Key : $"#{(int)(c.r * 255):x2}{(int)(c.g * 255):x2}{(int)(c.b * 255):x2}";
+        var name = Math.Abs(near.Value.r - c.r) + Math.Abs(near.Value.g - c.g) + Math.Abs(near.Value.b - c.b) < 0.3f ? near.Key : $"#{(int)(c.r * 255):x2}{(int)(c.g * 255):x2}{(int)(c.b * 255):x2}";
+        return name == "" ? "" : " (" + name + ")";
     }
 }

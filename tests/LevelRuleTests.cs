@@ -7,6 +7,8 @@ using Xunit;
 [Collection("engine")]
 public class LevelRuleTests
 {
+    public LevelRuleTests() => Run.Isolate();
+
     static object Call(object target, string method) =>
         target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, null);
 

@@ -1,10 +1,13 @@
 using UnityEngine;
 using Xunit;
 
-// Rules that the title and its sounds rest on, on the scripts themselves (in this process).
+// Rules that the title, its sounds and the achievements rest on, on the scripts themselves (in
+// this process).
 [Collection("engine")]
 public class RuleTests
 {
+    public RuleTests() => Run.Isolate();
+
     [Fact]
     public void ATitleBarrierAtTheCameraGoesBackTwoToThreeThousandWithANewHeightAndShakes()
     {
@@ -48,5 +51,35 @@ public class RuleTests
         // All busy: source 0 is stopped and reused.
         SoundManager.PlaySound(0);
         Assert.Equal("a", SoundManager.sources[0].clip.name);
+    }
+
+    [Fact]
+    public void EachAchievementIsSetForTheUserOnceItsCounterIsReached()
+    {
+        var data = Run.Isolate();
+        Steamworks.SteamAPI.UserName = "rules";
+        var manager = new GameObject("achievements").AddComponent<AchievementsManager>();
+        manager.steam = new GameObject("steam").AddComponent<SteamScript>();
+        string[] Stored() => File.ReadAllLines(Path.Combine(data, "achievements.txt")).Select(l => l.Split('\t')[1]).ToArray();
+
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("Death", 1);
+        PlayerPrefs.SetInt("Progress Int", 6);
+        manager.CheckAchievements();
+        Assert.Equal(new[] { BarrierFree.achievement_lets_start_the_journey }, Stored());
+
+        PlayerPrefs.SetInt("Death", 10);
+        PlayerPrefs.SetInt("Enemy", 1);
+        manager.CheckAchievements();
+        Assert.Equal(3, Stored().Length);
+        Assert.Contains(BarrierFree.achievement_one_more_time, Stored());
+        Assert.Contains(BarrierFree.achievement_let_the_hunt_begin, Stored());
+
+        PlayerPrefs.SetInt("Enemy", 50);
+        PlayerPrefs.SetInt("Progress Int", 7);
+        manager.CheckAchievements();
+        Assert.Contains(BarrierFree.achievement_grand_exterminator, Stored());
+        Assert.Contains(BarrierFree.achievement_unstoppable, Stored());
+        Assert.DoesNotContain(BarrierFree.achievement_i_just_love_to_watch_ad, Stored());
     }
 }

@@ -6,6 +6,15 @@ public static class Run
 {
     public static string NewData() => Directory.CreateTempSubdirectory("game").FullName;
 
+    // For tests on the scripts in this process: prefs, save file and Steam files go to a new folder.
+    public static string Isolate()
+    {
+        var data = NewData();
+        UnityEngine.Application.persistentDataPath = data;
+        Steamworks.SteamAPI.StoreFolder = data;
+        return data;
+    }
+
     public static string Game(string data, string script, params string[] options)
     {
         var host = Path.Combine(AppContext.BaseDirectory, "Example.dll");

@@ -7,7 +7,7 @@ public class SaveFileTests
     [Fact]
     public void SaveWritesProgressAndTimesThatLoadPutsBack()
     {
-        Application.persistentDataPath = Run.NewData();
+        Run.Isolate();
         PlayerPrefs.SetInt("Progress Int", 3);
         for (int i = 0; i < 7; i++) PlayerPrefs.SetFloat("NewRecord" + i, 10.5f * (i + 1));
 

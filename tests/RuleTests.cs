@@ -82,4 +82,18 @@ public class RuleTests
         Assert.Contains(BarrierFree.achievement_unstoppable, Stored());
         Assert.DoesNotContain(BarrierFree.achievement_i_just_love_to_watch_ad, Stored());
     }
+
+    [Fact]
+    public void EachDownloadMovesToTheNextBoardGlobalFriendsAroundMeThenGlobal()
+    {
+        SteamScript.lb_index = -1;
+        var steam = new GameObject("steam").AddComponent<SteamScript>();
+        var boards = new List<int>();
+        for (int i = 0; i < 4; i++)
+        {
+            steam.Download();
+            boards.Add(SteamScript.lb_index);
+        }
+        Assert.Equal(new[] { 0, 1, 2, 0 }, boards);
+    }
 }

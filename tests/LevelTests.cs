@@ -41,12 +41,14 @@ public class LevelTests
     static string F(double t) => t.ToString("F2", CultureInfo.InvariantCulture);
 
     [Fact]
-    public void ALevelWithARecordStartsAtOnceAndTheCarThatStaysPutCrashes()
+    public void ALevelWithARecordStartsAtOnceSendsItsEventsAndTheCarThatStaysPutCrashes()
     {
         var data = Played(1);
-        var output = Run.Game(data, Pick(1, 5) + "7.5 show\n12 show");
+        var output = Run.Game(data, Pick(1, 5) + "7.5 show\n7.6 click Analytics NoAds_Button_Pressed\n7.6 click Analytics Purchase_Successful\n12 show");
         var shows = Shows(output);
         Assert.Contains("Level_Unlocked_1", output);
+        Assert.Contains("Analytics.CustomEvent NoAds_Button_Pressed", output);
+        Assert.Contains("Analytics.CustomEvent Purchase_Successful", output);
         Assert.Matches("Timer text: 00:\\d\\d", shows[0]);
         Assert.Matches("FPS text: \\d+\\.\\d\\d", shows[0]);
         Assert.Matches("Crash text: time \\d\\d:\\d\\d", shows[1]);

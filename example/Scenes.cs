@@ -52,11 +52,12 @@ public static class Scenes
 
     static Color[] LevelColors() => Enumerable.Range(0, 8).Select(i => Color.Lerp(Color.blue, Color.red, i / 7f)).ToArray();
 
-    static void SoundManager(int sources = 3)
+    static GameObject SoundManager()
     {
         var go = Obj("SoundManager");
         Add<SoundManager>(go).sounds = Clips("ui sound", 6, 0.2f);
-        for (int i = 0; i < sources; i++) Source(go);
+        for (int i = 0; i < 3; i++) Source(go);
+        return go;
     }
 
     static ExplodeScript Explode(string name)
@@ -119,8 +120,7 @@ public static class Scenes
 
     static void Title()
     {
-        SoundManager();
-        Add<SetupVolume>(GameObject.Find("SoundManager"));
+        Add<SetupVolume>(SoundManager());
         var music = Obj("Music");
         Add<MusicVolume>(music).a = Source(music, new AudioClip("title music", 120));
 

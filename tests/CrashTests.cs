@@ -3,8 +3,6 @@ using Xunit;
 // The crash screen and its menu, after the car stays put on level 2 and crashes (at about 9 s).
 public class CrashTests
 {
-    static string[] Shows(string output) => output.Split("== show").Skip(1).ToArray();
-
     const string Level2 = "4 axis Horizontal 1\n4.1 axis Horizontal 0\n4.4 axis Horizontal 1\n4.5 axis Horizontal 0\n5 press Accept / Fire\n";
 
     static string Played()
@@ -22,7 +20,7 @@ public class CrashTests
         var data = Run.NewData();
         Run.Prefs(data, "float NewRecord0 35.5", "float NewRecord1 1.2", "float NewRecord2 31", "int Progress Int 2");
         var output = Run.Game(data, Level2 + "11 show");
-        Assert.Contains("Crash text: new record 02:03", Shows(output)[0]);
+        Assert.Contains("Crash text: new record 02:03", Run.Shows(output)[0]);
         Assert.StartsWith("2.03", Run.Pref(data, "NewRecord1"));
         Assert.Contains("Leaders on Level 2\tplayer\t2033", Read(data, "leaderboards.txt"));
         Assert.Equal("3", Run.Pref(data, "Progress Int"));
@@ -54,7 +52,7 @@ public class CrashTests
             16 press Accept / Fire
             18 show
             """);
-        var shows = Shows(output);
+        var shows = Run.Shows(output);
         Assert.Contains("Crash text: time 01:58<color=cyan>/35:50</color>", shows[0]);
         Assert.Contains("Crash text: ^ / current", shows[1]);
         Assert.Contains("Crash text: ^ / best 35:50", shows[2]);
@@ -70,7 +68,7 @@ public class CrashTests
     [InlineData("11 key B LeftShift\n15 show", "Info text: level  - 7")]
     public void FromTheCrashScreenAcceptRestartsIntroReplaysTheTutorialCancelLeavesAndShiftBPlaysTheBonusLevel(string script, string shown)
     {
-        Assert.Contains(shown, Shows(Run.Game(Played(), Level2 + script))[0]);
+        Assert.Contains(shown, Run.Shows(Run.Game(Played(), Level2 + script))[0]);
     }
 
     [Fact]
@@ -84,7 +82,7 @@ public class CrashTests
     [Fact]
     public void TheMenuPlaysTheNextTrackLoadsTheBoardAndGoesToTheTitle()
     {
-        var shows = Shows(Run.Game(Played(), Level2 + """
+        var shows = Run.Shows(Run.Game(Played(), Level2 + """
             11 axis Vertical 1
             11.1 axis Vertical 0
             11.3 show
@@ -114,7 +112,7 @@ public class CrashTests
     [Fact]
     public void TheMenusRestartReplaysTheTutorial()
     {
-        var shows = Shows(Run.Game(Played(), Level2 + "11 axis Vertical 1\n11.1 axis Vertical 0\n11.5 press Accept / Fire\n17 show"));
+        var shows = Run.Shows(Run.Game(Played(), Level2 + "11 axis Vertical 1\n11.1 axis Vertical 0\n11.5 press Accept / Fire\n17 show"));
         Assert.Contains("Tutorial: tutorial one 1", shows[0]);
     }
 }

@@ -19,7 +19,7 @@ public class LeaderboardTests
         var steam = Run.NewData();
         Crash(steam, "ann", 9);
         Crash(steam, "bob", 12);
-        var shows = Crash(steam, "cid", 10.5, """
+        var shows = Run.Shows(Crash(steam, "cid", 10.5, """
             16 axis Vertical 1
             16.1 axis Vertical 0
             16.3 axis Horizontal 1
@@ -35,7 +35,7 @@ public class LeaderboardTests
             23 axis Horizontal 1
             23.1 axis Horizontal 0
             24 show
-            """).Split("== show").Skip(2).ToArray();
+            """)).Skip(1).ToArray();
 
         Assert.Contains("Header: leaders on level #1 / <size=46>global rating</size>", shows[0]);
         Assert.Matches("Rank 1: #1\n  Name 1: bob.*\n  Record 1: 5\\.", shows[0]);

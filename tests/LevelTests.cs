@@ -6,8 +6,6 @@ using Xunit;
 // unless a test names another), so a weaving pattern meets the same barriers every time.
 public class LevelTests
 {
-    static string[] Shows(string output) => output.Split("== show").Skip(1).ToArray();
-
     // Records on every level: the title's letters then read "best", no tutorial starts.
     static string Played(int progress)
     {
@@ -45,7 +43,7 @@ public class LevelTests
     {
         var data = Played(1);
         var output = Run.Game(data, Pick(1, 5) + "7.5 show\n7.6 click Analytics NoAds_Button_Pressed\n7.6 click Analytics Purchase_Successful\n12 show");
-        var shows = Shows(output);
+        var shows = Run.Shows(output);
         Assert.Contains("Level_Unlocked_1", output);
         Assert.Contains("Analytics.CustomEvent NoAds_Button_Pressed", output);
         Assert.Contains("Analytics.CustomEvent Purchase_Successful", output);
@@ -59,7 +57,7 @@ public class LevelTests
     public void CancelDuringPlayKillsTheRun()
     {
         var data = Played(1);
-        var shows = Shows(Run.Game(data, Pick(1, 5) + "7.2 press Cancel / Quit\n10 show"));
+        var shows = Run.Shows(Run.Game(data, Pick(1, 5) + "7.2 press Cancel / Quit\n10 show"));
         Assert.Contains("Crash text: time 00:", shows[0]);
         Assert.Equal("1", Run.Pref(data, "Death"));
     }
@@ -69,7 +67,7 @@ public class LevelTests
     {
         var data = Run.NewData();
         Run.Prefs(data, "float NewRecord0 35.5", "int Progress Int 1");
-        var shows = Shows(Run.Game(data, Pick(1, 5) + "9.5 show\n13 show\n13.5 press Cancel / Quit\n14 show"));
+        var shows = Run.Shows(Run.Game(data, Pick(1, 5) + "9.5 show\n13 show\n13.5 press Cancel / Quit\n14 show"));
         Assert.Contains("Info text: level 02", shows[0]);
         Assert.Contains("Tutorial: tutorial one 1", shows[1]);
         Assert.DoesNotContain("Tutorial:", shows[2]);
@@ -82,7 +80,7 @@ public class LevelTests
         var data = Played(3);
         var script = "4 axis Horizontal 1\n4.1 axis Horizontal 0\n4.5 axis Horizontal 1\n4.6 axis Horizontal 0\n4.7 axis Horizontal 1\n4.8 axis Horizontal 0\n5 press Accept / Fire\n"
             + Weave(8, 14, 0.6, false) + "9.05 press Back / Unblocking\n9 show\n9.3 show";
-        var shows = Shows(Run.Game(data, script, "--seed", "3"));
+        var shows = Run.Shows(Run.Game(data, script, "--seed", "3"));
         Assert.Contains("Timer text: blocked", shows[0]);
         Assert.Contains("Info text: press q / space", shows[0]);
         Assert.Matches("Timer text: \\d\\d:\\d\\d", shows[1]);
@@ -94,7 +92,7 @@ public class LevelTests
     {
         var data = Played(1);
         var output = Run.Game(data, Pick(1, 5) + "7.1 key O\n23 show\n45 show");
-        Assert.Contains("Info text: speed up!", Shows(output)[0]);
+        Assert.Contains("Info text: speed up!", Run.Shows(output)[0]);
         Assert.Equal("2", Run.Pref(data, "Progress Int"));
         Assert.Null(Run.Pref(data, "Death"));
     }
@@ -103,7 +101,7 @@ public class LevelTests
     public void PassingThirtySecondsOnTheSeventhLevelShowsTheBonusLevels()
     {
         var data = Played(6);
-        var shows = Shows(Run.Game(data, Pick(6, 7.1) + "9.2 key O\n42 show\n48 show"));
+        var shows = Run.Shows(Run.Game(data, Pick(6, 7.1) + "9.2 key O\n42 show\n48 show"));
         Assert.Contains("Info text: bonus levels", shows[0]);
         Assert.Contains("Tutorial: credits 1", shows[1]);
         Assert.Equal("7", Run.Pref(data, "Progress Int"));

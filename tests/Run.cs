@@ -28,6 +28,9 @@ public static class Run
         return output;
     }
 
+    // The `show` blocks of a run's output.
+    public static string[] Shows(string output) => output.Split("== show").Skip(1).ToArray();
+
     public static void Prefs(string data, params string[] lines) =>
         File.WriteAllLines(Path.Combine(data, "PlayerPrefs.txt"), lines.Select(l =>
             l[..l.IndexOf(' ')] + "\t" + l[(l.IndexOf(' ') + 1)..l.LastIndexOf(' ')] + "\t" + l[(l.LastIndexOf(' ') + 1)..]));

@@ -3,12 +3,10 @@ using Xunit;
 // Scene 0 (display setup) and scene 1 (the splash), from the host's start.
 public class StartTests
 {
-    static string[] Shows(string output) => output.Split("== show").Skip(1).ToArray();
-
     [Fact]
     public void DisplaySetupAppliesAModeTogglesFullscreenAndContinues()
     {
-        var shows = Shows(Run.Game(Run.NewData(), """
+        var shows = Run.Shows(Run.Game(Run.NewData(), """
             0.5 show
             0.6 axis Vertical -1
             0.7 axis Vertical 0
@@ -34,7 +32,7 @@ public class StartTests
     {
         var data = Run.NewData();
         Run.Prefs(data, "float NewRecord0 12.5");
-        var shows = Shows(Run.Game(data, "0.1 show\n4 show"));
+        var shows = Run.Shows(Run.Game(data, "0.1 show\n4 show"));
         Assert.Contains("scene Bridge", shows[0]);
         Assert.Contains("scene Title", shows[1]);
     }
@@ -43,7 +41,7 @@ public class StartTests
     public void FirstSplashShowsLogosAndTipsSetsVolumesThenTitle()
     {
         var data = Run.NewData();
-        var shows = Shows(Run.Game(data, """
+        var shows = Run.Shows(Run.Game(data, """
             0.5 axis Horizontal -1
             0.6 axis Horizontal 0
             1 press Accept / Fire

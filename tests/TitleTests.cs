@@ -4,8 +4,6 @@ using Xunit;
 // and the title is up after the splash's logos, at about 3.6 s).
 public class TitleTests
 {
-    static string[] Shows(string output) => output.Split("== show").Skip(1).ToArray();
-
     static string WithRecord()
     {
         var data = Run.NewData();
@@ -33,7 +31,7 @@ public class TitleTests
             7.5 press Accept / Fire
             11 show
             """);
-        var shows = Shows(output);
+        var shows = Run.Shows(output);
         Assert.Contains("Title text: ^ / best 35:50", shows[0]);
         Assert.Contains("Title text: ^ / new", shows[1]);
         Assert.Contains("Title text: ^ / locked", shows[2]);
@@ -45,7 +43,7 @@ public class TitleTests
     [Fact]
     public void WithNoProgressAnUnplayedLetterReadsAndAgain()
     {
-        var shows = Shows(Run.Game(Run.NewData(), """
+        var shows = Run.Shows(Run.Game(Run.NewData(), """
             0.5 axis Horizontal -1
             0.6 axis Horizontal 0
             1 press Accept / Fire
@@ -59,7 +57,7 @@ public class TitleTests
     [Fact]
     public void BackRefreshesAndCancelEndsTheGame()
     {
-        var shows = Shows(Run.Game(WithRecord(), """
+        var shows = Run.Shows(Run.Game(WithRecord(), """
             4 axis Horizontal 1
             4.1 axis Horizontal 0
             4.5 press Back / Unblocking
@@ -74,7 +72,7 @@ public class TitleTests
     [Fact]
     public void MenuOpensTheControlsAndQuits()
     {
-        var shows = Shows(Run.Game(WithRecord(), """
+        var shows = Run.Shows(Run.Game(WithRecord(), """
             4 axis Vertical 1
             4.1 axis Vertical 0
             4.3 show
@@ -98,7 +96,7 @@ public class TitleTests
     public void VolumeBarsClampAndSaveAndTheLastBarOpensTheSetup()
     {
         var data = WithRecord();
-        var shows = Shows(Run.Game(data, """
+        var shows = Run.Shows(Run.Game(data, """
             4 axis Vertical 1
             4.1 axis Vertical 0
             4.5 press Accept / Fire
@@ -134,7 +132,7 @@ public class TitleTests
     [Fact]
     public void TheOptionsHighlightFollowsHorizontalWhileSelected()
     {
-        var shows = Shows(Run.Game(WithRecord(), """
+        var shows = Run.Shows(Run.Game(WithRecord(), """
             4 axis Vertical 1
             4.1 axis Vertical 0
             4.5 press Accept / Fire
@@ -155,6 +153,6 @@ public class TitleTests
         var output = Run.Game(data, "4 key R LeftShift\n5 show");
         Assert.Empty(File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
         Assert.Equal(32, new FileInfo(Path.Combine(data, "SD.dat")).Length);
-        Assert.Contains("Title text: super fast", Shows(output)[0]);
+        Assert.Contains("Title text: super fast", Run.Shows(output)[0]);
     }
 }

@@ -30,7 +30,7 @@ public class CrashTests
     }
 
     [Fact]
-    public void LettersShowProgressAndAcceptOnAnotherUnlockedLetterStartsIt()
+    public void AShorterRunKeepsTheRecordAndLettersShowProgressAndAnotherUnlockedLetterStarts()
     {
         var data = Played();
         var output = Run.Game(data, Level2 + """
@@ -54,6 +54,7 @@ public class CrashTests
             """);
         var shows = Run.Shows(output);
         Assert.Contains("Crash text: time 01:58<color=cyan>/35:50</color>", shows[0]);
+        Assert.Equal("35.5", Run.Pref(data, "NewRecord1"));
         Assert.Contains("Crash text: ^ / current", shows[1]);
         Assert.Contains("Crash text: ^ / best 35:50", shows[2]);
         Assert.Contains("Crash text: ^ / new", shows[3]);

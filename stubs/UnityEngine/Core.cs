@@ -296,7 +296,6 @@ namespace UnityEngine
         }
 
         public Transform root => _parent is null ? this : _parent.root;
-        public int childCount => children.Count;
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 
         public Vector3 localPosition { get => lp; set => lp = value; }
@@ -315,7 +314,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)

@@ -11,18 +11,12 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public bool useGravity = true, isKinematic, freezeRotation;
-        public float mass = 1;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += Change(torque, mode);
 
-        Vector3 Change(Vector3 f, ForceMode mode) => mode switch
-        {
-            ForceMode.Force => f * 0.02f / mass,
-            ForceMode.Acceleration => f * 0.02f,
-            ForceMode.Impulse => f / mass,
-            _ => f,
-        };
+        // Mass 1: a force acts over one fixed step, an impulse at once.
+        static Vector3 Change(Vector3 f, ForceMode mode) => mode == ForceMode.Force || mode == ForceMode.Acceleration ? f * 0.02f : f;
     }
 
     public class Collider : Component { }

@@ -220,8 +220,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine, null);
         public Coroutine StartCoroutine(string methodName)
         {
-            var m = Engine.Methods(GetType(), methodName).FirstOrDefault(x => x.GetParameters().Length == 0);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
+            return StartCoroutine((IEnumerator)Engine.Parameterless(GetType(), methodName).Invoke(this, null), methodName);
         }
 
         Coroutine StartCoroutine(IEnumerator routine, string methodName)

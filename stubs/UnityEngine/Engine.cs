@@ -65,9 +65,19 @@ namespace UnityEngine
 
         internal static void LogException(Exception e) => Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace, true);
 
+        static readonly Dictionary<(Type, string), MethodInfo> plainCache = new Dictionary<(Type, string), MethodInfo>();
+
+        // The method of that name that takes no parameters (the lifecycle calls, coroutines by name).
+        internal static MethodInfo Parameterless(Type type, string name)
+        {
+            if (!plainCache.TryGetValue((type, name), out var m))
+                plainCache[(type, name)] = m = Methods(type, name).FirstOrDefault(x => x.GetParameters().Length == 0);
+            return m;
+        }
+
         internal static void Call(MonoBehaviour mb, string name)
         {
-            var m = Methods(mb.GetType(), name).FirstOrDefault(x => x.GetParameters().Length == 0);
+            var m = Parameterless(mb.GetType(), name);
             if (m != null) Invoke(mb, m, null);
         }
 

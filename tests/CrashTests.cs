@@ -72,12 +72,14 @@ public class CrashTests
         Assert.Contains(shown, Run.Shows(Run.Game(Played(), Level2 + script))[0]);
     }
 
-    [Fact]
-    public void PWipesThePrefs()
+    [Theory]
+    [InlineData("11 key P LeftShift", true)]
+    [InlineData("11 key P", false)]
+    public void ShiftPWipesThePrefsAndPAloneKeepsThem(string script, bool wiped)
     {
         var data = Played();
-        Run.Game(data, Level2 + "11 key P");
-        Assert.Empty(Read(data, "PlayerPrefs.txt"));
+        Run.Game(data, Level2 + script);
+        Assert.Equal(wiped, Read(data, "PlayerPrefs.txt") == "");
     }
 
     [Fact]

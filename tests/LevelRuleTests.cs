@@ -28,7 +28,7 @@ public class LevelRuleTests
 
     // A barrier that has just passed the car (z < -5) at `dist` to the car's left; the chase view is
     // off, so a crash or a block changes nothing beyond what Towards itself does.
-    static Towards Passed(float dist, bool side = false, bool trap = false)
+    static Towards Passed(float dist, bool side = false, bool trap = false, bool markSet = true)
     {
         CameraScript.on = false;
         CarScript.dead = false;
@@ -47,7 +47,7 @@ public class LevelRuleTests
         var mark = new GameObject("Choice");
         mark.AddComponent<AudioSource>();
         mark.transform.parent = go.transform;
-        tw.mark = mark.transform;
+        if (markSet) tw.mark = mark.transform;
         go.SetActive(true);
         go.transform.position = new Vector3(-dist, -1, -6);
         return tw;
@@ -84,6 +84,11 @@ public class LevelRuleTests
         tw.transform.position = new Vector3(-8 * Left(tw), -1, -6);
         Call(tw, "Update");
         Assert.Equal(blue + 1, PlayerPrefs.GetInt("BlueBarrier"));
+
+        // A mark left to Start is found on the first enable, which comes before Start.
+        CameraScript.target = null;
+        tw = Passed(0, side: true, markSet: false);
+        Assert.Same(tw.transform.Find("Choice"), CameraScript.target);
     }
 
     [Fact]

@@ -230,6 +230,10 @@ public class BarrierScript : MonoBehaviour
 			    }
 			    barriers[first].position = new Vector3(x, (float) (-1), z);
 			}
+			else
+			{
+			    barriers[first].position = new Vector3(x, (float) (-1), z);
+			}
 			barriers[first].rotation = Quaternion.identity;
 			barriers[first].gameObject.SetActive(true);
 			oldX = (int) barriers[first].position.x;

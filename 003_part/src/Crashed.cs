@@ -760,7 +760,7 @@ public class Crashed : MonoBehaviour
 				StartCoroutine(Quit());
 				}
 
-			if (Input.GetKeyDown(KeyCode.P))
+			if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.P))
 				{
 				PlayerPrefs.DeleteAll();
 				}

@@ -42,7 +42,7 @@ public class RocketScript : MonoBehaviour {
 		rb.AddTorque(Vector3.one * Random.Range(-360, 360), ForceMode.VelocityChange);
 		yield return new WaitForSeconds(Random.Range(0.75f, 1f));
 		// A target already gone by the end of the launch destroys the rocket rather than homing.
-		if (!target.gameObject.activeInHierarchy) {
+		if (!target || !target.gameObject.activeInHierarchy) {
 			RocketDeath ();
 		} 
 
@@ -71,8 +71,8 @@ public class RocketScript : MonoBehaviour {
 				t.rotation = Quaternion.Slerp (t.rotation, r, Time.deltaTime * damping);
 			}
 		}
-		// The homing run lasts 2.5 seconds; a target with z below 5 ends it too.
-		if (timer > 2.5f || target.position.z < 5)
+		// The homing run lasts 2.5 seconds; a target that is gone or has z below 5 ends it too.
+		if (timer > 2.5f || !target || target.position.z < 5)
 			RocketDeath();
 	}
 

@@ -305,7 +305,7 @@ public class TimerScript : MonoBehaviour {
 				line.SetPosition (1, lens_t.position);
 
 				// The scanner line is shown only while the camera is off.
-				line.SetWidth(10, CameraScript.on ? 0f : 10f);
+				line.SetWidth(CameraScript.on ? 0f : 10f, CameraScript.on ? 0f : 10f);
 
 				t.position = new Vector3 (Mathf.Lerp(t.position.x, motor.position.x ,(Time.unscaledDeltaTime*5f)),t.position.y,t.position.z);
 

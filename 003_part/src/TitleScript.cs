@@ -242,7 +242,7 @@ public class TitleScript  : MonoBehaviour {
 				}
 				else
 				{
-					rend[i].materials[0].color = Color.yellow;
+					rend[i].materials[0].color = Color.green;
 					if (i != levelIndex)
 					{
 						blinked = i;

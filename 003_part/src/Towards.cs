@@ -49,6 +49,8 @@ public class Towards : MonoBehaviour {
     if (gameObject.activeInHierarchy) StartCoroutine(Scaled(new_scale));
     if (sideBarrier || trap)
     {
+        // The first enable comes before Start, which looks the marker up too late for it.
+        if (!mark) mark = t.Find("Choice");
         mark.gameObject.SetActive(true);
         float z = 5;
         Vector3 pos = mark.position;

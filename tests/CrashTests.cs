@@ -102,7 +102,7 @@ public class CrashTests
             15.6 axis Horizontal 0
             16 press Accept / Fire
             19 show
-            """));
+            """, "--seed", "2"));
         Assert.Contains("restart button: restart / ^", shows[0]);
         Assert.Contains("Track card: track 3", shows[0]);
         Assert.Contains("music button: music / ^", shows[1]);

@@ -38,15 +38,15 @@ public class LeaderboardTests
             """)).Skip(1).ToArray();
 
         Assert.Contains("Header: leaders on level #1 / <size=46>global rating</size>", shows[0]);
-        Assert.Matches("Rank 1: #1\n  Name 1: bob.*\n  Record 1: 5\\.", shows[0]);
-        Assert.Matches("Rank 2: #2\n  Name 2: cid.*\n  Record 2: 4\\.", shows[0]);
-        Assert.Matches("Rank 3: #3\n  Name 3: ann.*\n  Record 3: 2\\.", shows[0]);
+        Assert.Matches("Rank 1: #1.*\n  Name 1: bob.*\n  Record 1: 5\\.", shows[0]);
+        Assert.Matches("Rank 2: #2.*\n  Name 2: cid.*\n  Record 2: 4\\.", shows[0]);
+        Assert.Matches("Rank 3: #3.*\n  Name 3: ann.*\n  Record 3: 2\\.", shows[0]);
         Assert.Contains("Rank 4: --", shows[0]);
         Assert.Contains("<size=46>friends list</size>", shows[1]);
-        Assert.Matches("Rank 1: #2\n  Name 1: cid", shows[1]);
+        Assert.Matches("Rank 1: #2.*\n  Name 1: cid", shows[1]);
         Assert.Contains("Rank 2: --", shows[1]);
         Assert.Contains("<size=46>around me</size>", shows[2]);
-        Assert.Matches("Rank 1: #2\n  Name 1: cid.*\n.*\n  Rank 2: #3\n  Name 2: ann", shows[2]);
+        Assert.Matches("Rank 1: #2.*\n  Name 1: cid.*\n.*\n  Rank 2: #3.*\n  Name 2: ann", shows[2]);
         Assert.DoesNotContain("Header:", shows[3]);
     }
 }

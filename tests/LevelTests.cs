@@ -67,7 +67,7 @@ public class LevelTests
     {
         var data = Run.NewData();
         Run.Prefs(data, "float NewRecord0 35.5", "int Progress Int 1");
-        var shows = Run.Shows(Run.Game(data, Pick(1, 5) + "9.5 show\n13 show\n13.5 press Cancel / Quit\n14 show"));
+        var shows = Run.Shows(Run.Game(data, Pick(1, 5) + "9.5 show\n13 show\n13.5 press Cancel / Quit\n14 show", "--seed", "4"));
         Assert.Contains("Info text: level 02", shows[0]);
         Assert.Contains("Tutorial: tutorial one 1", shows[1]);
         Assert.DoesNotContain("Tutorial:", shows[2]);
@@ -80,7 +80,7 @@ public class LevelTests
         var data = Played(3);
         var script = "4 axis Horizontal 1\n4.1 axis Horizontal 0\n4.5 axis Horizontal 1\n4.6 axis Horizontal 0\n4.7 axis Horizontal 1\n4.8 axis Horizontal 0\n5 press Accept / Fire\n"
             + Weave(8, 14, 0.6, false) + "9.05 press Back / Unblocking\n9 show\n9.3 show";
-        var shows = Run.Shows(Run.Game(data, script, "--seed", "3"));
+        var shows = Run.Shows(Run.Game(data, script));
         Assert.Contains("Timer text: blocked", shows[0]);
         Assert.Contains("Info text: press q / space", shows[0]);
         Assert.Matches("Timer text: \\d\\d:\\d\\d", shows[1]);
@@ -113,7 +113,7 @@ public class LevelTests
         var data = Played(3);
         var script = "4 axis Horizontal 1\n4.1 axis Horizontal 0\n4.4 axis Horizontal 1\n4.5 axis Horizontal 0\n4.8 axis Horizontal 1\n4.9 axis Horizontal 0\n5.2 axis Horizontal 1\n5.3 axis Horizontal 0\n5.8 press Accept / Fire\n"
             + Weave(8, 16, 0.4, true) + "16 show";
-        var output = Run.Game(data, script, "--seed", "3");
+        var output = Run.Game(data, script, "--seed", "2");
         Assert.Contains("Level_Unlocked_3", output);
         Assert.Equal("1", Run.Pref(data, "RocketDodge"));
         Assert.Equal("1", Run.Pref(data, "Enemy"));

@@ -130,6 +130,16 @@ public class TitleTests
     }
 
     [Fact]
+    public void VolumesThatWereNeverSavedStartAtTheSplashDefault()
+    {
+        var data = Run.NewData();
+        Run.Prefs(data, "float NewRecord0 35.5", "int Progress Int 1");
+        var shows = Run.Shows(Run.Game(data, "4 axis Vertical 1\n4.1 axis Vertical 0\n4.5 press Accept / Fire\n5 show"));
+        Assert.Contains("global volume: global volume 75%", shows[0]);
+        Assert.Contains("music volume: music volume 75%", shows[0]);
+    }
+
+    [Fact]
     public void TheOptionsHighlightFollowsHorizontalWhileSelected()
     {
         var shows = Run.Shows(Run.Game(WithRecord(), """

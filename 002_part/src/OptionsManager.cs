@@ -19,9 +19,9 @@ public class OptionsManager : MonoBehaviour
 
     int percent, current_percent;
     void Start () {
-        // Unset keys read as 0, so a fresh install starts silent until the bars are raised.
-        global_volume = PlayerPrefs.GetFloat("Volume");
-        music_volume = PlayerPrefs.GetFloat("MusicVolume");
+        // Unset keys read as the splash's first-run default, 0.75.
+        global_volume = PlayerPrefs.GetFloat("Volume", 0.75f);
+        music_volume = PlayerPrefs.GetFloat("MusicVolume", 0.75f);
 
         AudioListener.volume = global_volume;
         // The fill never drops below 0.01, so a zero bar still shows a sliver.

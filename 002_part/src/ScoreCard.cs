@@ -13,7 +13,7 @@ public class ScoreCard : MonoBehaviour
     /// </summary>
     public void UpdateCard(int newRank, string newName, float newRecord) {
         c = Color.cyan;
-        name.color = c;
+        rank.color = c;
         name.color = c;
         record.color = c;
         rank.text = "#" + newRank.ToString();
@@ -28,7 +28,7 @@ public class ScoreCard : MonoBehaviour
     /// </summary>
     public void EmptyCard() {
         c = Color.cyan;
-        name.color = c;
+        rank.color = c;
         name.color = c;
         record.color = c;
         rank.text = "--";
@@ -38,7 +38,7 @@ public class ScoreCard : MonoBehaviour
 
     public void ClearCard() {
         c = Color.grey;
-        name.color = c;
+        rank.color = c;
         name.color = c;
         record.color = c;
         rank.text = "--";
@@ -47,10 +47,10 @@ public class ScoreCard : MonoBehaviour
     }
 
     /// <summary>
-    /// Colors set elsewhere are only start points: name eases to yellow and record to magenta.
+    /// Colors set elsewhere are only start points: rank and name ease to yellow and record to magenta.
     /// </summary>
     void Update() {
-        name.color = c;
+        rank.color = c;
         name.color = c;
         record.color = Color.Lerp(record.color, Color.magenta, Time.deltaTime * 10);
         c = Color.Lerp(c, Color.yellow, Time.deltaTime * 10);

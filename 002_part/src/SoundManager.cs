@@ -8,7 +8,7 @@ public class SoundManager : MonoBehaviour
     public static AudioSource[] sources;
     public static float timer = 0;
     public static int old_index;
-    public static int index;
+    public static int index = -1;
 
     // Use this for initialization
     void Start()
@@ -45,6 +45,8 @@ public class SoundManager : MonoBehaviour
 
         if (index == 5)
             sources[play_index].volume = Random.Range(0.1f, 0.5f);
+        else
+            sources[play_index].volume = 1;
 
         sources[play_index].Play();
 

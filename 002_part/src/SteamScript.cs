@@ -157,6 +157,7 @@ public class SteamScript : MonoBehaviour
         if (!SteamManager.Initialized)
         {
             UIManager.global_wait = false;
+            return;
         }
 
         if (lb_index == 2) {
@@ -232,10 +233,14 @@ public class SteamScript : MonoBehaviour
 
     /// <summary>
     /// Entries are read in download order, from index 0 to m_cEntryCount - 1. A count of 0 hands
-    /// the manager an empty list.
+    /// the manager an empty list; a failed download hands it nothing and frees the menu.
     /// </summary>
     void OnLeaderboardScoresDownloaded(LeaderboardScoresDownloaded_t pCallback, bool bIOFailure)
     {
+        if (bIOFailure) {
+            UIManager.global_wait = false;
+            return;
+        }
 
         Debug.Log("[" + LeaderboardScoresDownloaded_t.k_iCallback + " - LeaderboardScoresDownloaded] - " + pCallback.m_hSteamLeaderboard + " -- " + pCallback.m_hSteamLeaderboardEntries + " -- " + pCallback.m_cEntryCount);
         m_SteamLeaderboardEntries = pCallback.m_hSteamLeaderboardEntries;

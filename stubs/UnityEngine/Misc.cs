@@ -89,7 +89,7 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key) => Prefs().TryGetValue(key, out var v) && v.type == "int" ? int.Parse(v.value, CultureInfo.InvariantCulture) : 0;
-        public static float GetFloat(string key) => Prefs().TryGetValue(key, out var v) && v.type == "float" ? float.Parse(v.value, CultureInfo.InvariantCulture) : 0;
+        public static float GetFloat(string key, float defaultValue = 0) => Prefs().TryGetValue(key, out var v) && v.type == "float" ? float.Parse(v.value, CultureInfo.InvariantCulture) : defaultValue;
         public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
         public static void DeleteAll() { Prefs().Clear(); Save(); }

@@ -4,24 +4,16 @@ using UnityEngine;
 [Serializable]
 public class AudioScript : MonoBehaviour
 {
-    public AudioScript()
-    {
-    }
-
     public virtual void OnEnable()
     {
 	// Pitch is picked between half and normal and volume between 0.8 and full, each time the
 	// object is enabled, so repeated effects don't sound identical.
-	GetComponent<AudioSource>().pitch = UnityEngine.Random.Range(0.5F, (float) 1);
-	GetComponent<AudioSource>().volume = UnityEngine.Random.Range(0.8F, (float) 1);
+	GetComponent<AudioSource>().pitch = UnityEngine.Random.Range(0.5F, 1);
+	GetComponent<AudioSource>().volume = UnityEngine.Random.Range(0.8F, 1);
 	GetComponent<AudioSource>().Play();
     }
 
     public virtual void Update()
-    {
-    }
-
-    public virtual void Main()
     {
     }
 }
@@ -66,37 +58,29 @@ public class BarrierScript : MonoBehaviour
     // The index 6 tutorial turns it off while it talks and on again after.
     public bool on = true;
 
-    public BarrierScript()
-    {
-    }
-
-    static BarrierScript()
-    {
-    }
-
     public virtual void Start()
     {
-	index = (int) TitleScript.levelIndex;
+	index = TitleScript.levelIndex;
 	// Levels above 2 start the enemy almost at once (lvlTimer over 1); earlier levels hold it back
 	// until lvlTimer passes 61.
-	if (index > (int) 2)
+	if (index > 2)
 	{
-	    eDelay = (int) 1;
+	    eDelay = 1;
 	}
 	else
 	{
-	    eDelay = (int) 61;
+	    eDelay = 61;
 	}
-	enemyRate = (int) 10;
+	enemyRate = 10;
 	bStart = false;
 	eStart = false;
-	enemyInt = (int) 0;
+	enemyInt = 0;
     }
 
     public virtual System.Collections.IEnumerator EnemySpawn()
     {
-	StartCoroutine(ts.Info_Tut(((string) "be ready!")));
-	for (; ; )
+	StartCoroutine(ts.Info_Tut("be ready!"));
+	while (true)
 	{
 	    // At most one enemy exists; a new one is placed only after the previous one is
 	    // deactivated.
@@ -106,133 +90,133 @@ public class BarrierScript : MonoBehaviour
 		enemy.gameObject.SetActive(true);
 		// The integer Range gives -2 to 1, and Mathf.Sign returns 1 for 0, so the right side comes
 		// up three times in four. The offset is 10 to 19 units from the motor.
-		enemy.position = new Vector3(motor.position.x + Mathf.Sign((float) UnityEngine.Random.Range((int) (-2), (int) 2)) * UnityEngine.Random.Range((int) 10, (int) 20), (float) 0, (float) (-5));
+		enemy.position = new Vector3(motor.position.x + Mathf.Sign(UnityEngine.Random.Range(-2, 2)) * UnityEngine.Random.Range(10, 20), 0, -5);
 		enemy.rotation = Quaternion.identity;
 	    }
 	    // Each spawn check is followed by a random pause of 2.5 to 10 seconds.
-	    yield return new WaitForSeconds(UnityEngine.Random.Range(2.5F, (float) 10));
+	    yield return new WaitForSeconds(UnityEngine.Random.Range(2.5F, 10));
 	}
     }
 
     public virtual System.Collections.IEnumerator BlockedTip()
     {
-	motor.SendMessage(((string) "Blocked"), true);
+	motor.SendMessage("Blocked", true);
 	yield return new WaitForSeconds(0.25F);
 	// Writing 0 here means the tip check in BarrierSpawn never starts this tip again.
-	PlayerPrefs.SetInt(((string) "BlockedTip"), (int) 0);
+	PlayerPrefs.SetInt("BlockedTip", 0);
 	// Play drops to a tenth of normal speed while the tip is shown.
-	Time.timeScale = (float) 0.1;
+	Time.timeScale = 0.1f;
     }
 
     public virtual System.Collections.IEnumerator BarrierSpawn()
     {
-	if (((int) index) == ((int) 0) && ((int) (CameraScript.on ? 1 : 0)) != 0)
+	if (index == 0 && CameraScript.on)
 	{
-	    TimerScript.time_warp = (int) 2;
-	    StartCoroutine(ts.Info_Tut(((string) "don't stay on the red lines")));
-	    barriers[0].position = new Vector3(motor.position.x, (int) -1, transform.position.z);
+	    TimerScript.time_warp = 2;
+	    StartCoroutine(ts.Info_Tut("don't stay on the red lines"));
+	    barriers[0].position = new Vector3(motor.position.x, -1, transform.position.z);
 	    barriers[0].rotation = Quaternion.identity;
 	    barriers[0].gameObject.SetActive(true);
 	    oldX = (int) barriers[0].position.x;
-	    yield return new WaitForSeconds((float) 1);
+	    yield return new WaitForSeconds(1);
 	}
-	for (; ; )
+	while (true)
 	{
-	    if (((int) (CarScript.dead ? 1 : 0)) == ((int) 0))
+	    if (!CarScript.dead)
 	    {
-		z = (float) transform.position.z;
+		z = transform.position.z;
 		// With the engine below 0.2 the barrier lands on the motor's own column. Above 0.2 it is
 		// thrown ahead. At exactly 0.2 the final branch scatters it.
-		if (((int) (Mathf.Abs(MotorScript.engine) >= 0.2f ? 1 : 0)) == ((int) 0))
+		if (Mathf.Abs(MotorScript.engine) < 0.2f)
 		{
-		    x = (float) motor.transform.position.x;
+		    x = motor.transform.position.x;
 		}
-		else if (((int) (Mathf.Abs(MotorScript.engine) <= 0.2f ? 1 : 0)) == ((int) 0))
+		else if (Mathf.Abs(MotorScript.engine) > 0.2f)
 		{
 		    // newX is 0, 10 or 20, plus 10 above engine 0.5, so at most 30. z moves back by ten
 		    // times that, e.g. newX 20 puts the barrier 200 units further back.
-		    int newX = (int) UnityEngine.Random.Range((int) 0, (int) 3) * 10;
-		    if (((int) (Mathf.Abs(MotorScript.engine) <= 0.5f ? 1 : 0)) == ((int) 0))
+		    int newX = UnityEngine.Random.Range(0, 3) * 10;
+		    if (Mathf.Abs(MotorScript.engine) > 0.5f)
 		    {
-			newX += (int) 10;
+			newX += 10;
 		    }
-		    x = (float) motor.transform.position.x + newX * Mathf.Sign(MotorScript.h);
-		    z = (float) z - (int) newX * 10;
+		    x = motor.transform.position.x + newX * Mathf.Sign(MotorScript.h);
+		    z = z - newX * 10;
 		}
 		else
 		{
 		    // The integer Range gives -3 to 2, so the offset is -30 to +20.
-		    x = (float) motor.transform.position.x + UnityEngine.Random.Range((int) -3, (int) 3) * 10;
+		    x = motor.transform.position.x + UnityEngine.Random.Range(-3, 3) * 10;
 		}
-		if (((int) index) == ((int) 0) && PlayerPrefs.GetInt(((string) "BlockedTip")) > ((int) 0) && ((int) (TimerScript.lvlTimer <= 5 ? 1 : 0)) == ((int) 0))
+		if (index == 0 && PlayerPrefs.GetInt("BlockedTip") > 0 && TimerScript.lvlTimer > 5)
 		{
 		    StartCoroutine(BlockedTip());
 		}
-		int first = default(int);
-		if (((int) index) != 0 && ((int) index) != 3)
+		int first = 0;
+		if (index != 0 && index != 3)
 		{
-		    if (((int) index) == 2 || ((int) index) == 5 || ((int) index) == 6)
+		    if (index == 2 || index == 5 || index == 6)
 		    {
 			// These levels may pick any slot, including the last. The other levels exclude it
 			// unless blocked.
-			first = (int) UnityEngine.Random.Range((int) 0, barriers.Length);
-			if (((int) (MotorScript.blocked ? 1 : 0)) != 0 && ((int) first) == ((int) barriers.Length - 1))
+			first = UnityEngine.Random.Range(0, barriers.Length);
+			if (MotorScript.blocked && first == barriers.Length - 1)
 			{
-			    first = (int) 0;
+			    first = 0;
 			}
 		    }
 		    else if (!MotorScript.blocked)
 		    {
-			first = (int) UnityEngine.Random.Range((int) 0, barriers.Length - 1);
+			first = UnityEngine.Random.Range(0, barriers.Length - 1);
 		    }
 		    else
 		    {
-			first = (int) 0;
+			first = 0;
 		    }
 		    // A repeat of the previous choice is replaced by a pick that leaves out the last two
 		    // slots.
-		    if (((int) oldFirst) == ((int) first))
+		    if (oldFirst == first)
 		    {
-			first = (int) UnityEngine.Random.Range((int) 0, barriers.Length - 2);
+			first = UnityEngine.Random.Range(0, barriers.Length - 2);
 		    }
 		}
 		else
 		{
-		    first = (int) UnityEngine.Random.Range((int) 0, barriers.Length - 2);
+		    first = UnityEngine.Random.Range(0, barriers.Length - 2);
 		}
-		oldFirst = (int) first;
+		oldFirst = first;
 		// Slots 4 and 5 are special barriers. Each one falls back to slot 3 while the other is
 		// active, so the two never appear together.
 		if (first > 3)
 		{
-		    if (((int) first) == ((int) 4) && ((int) (barriers[5].gameObject.activeInHierarchy ? 1 : 0)) != 0)
+		    if (first == 4 && barriers[5].gameObject.activeInHierarchy)
 		    {
-			first = (int) 3;
+			first = 3;
 		    }
-		    if (((int) first) == ((int) 5) && ((int) (barriers[4].gameObject.activeInHierarchy ? 1 : 0)) != 0)
+		    if (first == 5 && barriers[4].gameObject.activeInHierarchy)
 		    {
-			first = (int) 3;
+			first = 3;
 		    }
 		    // Nothing spawns while the chosen slot is still active or the motor sits exactly on
 		    // the last barrier column.
-		    if (((int) (barriers[first].gameObject.activeInHierarchy ? 1 : 0)) == ((int) 0) && motor.position.x != oldX)
+		    if (!barriers[first].gameObject.activeInHierarchy && motor.position.x != oldX)
 		    {
-			if (((int) first) == ((int) 4))
+			if (first == 4)
 			{
-			    barriers[first].position = new Vector3(motor.position.x, (float) (-1), z);
+			    barriers[first].position = new Vector3(motor.position.x, -1, z);
 			}
-			else if (((int) first) == ((int) 5))
+			else if (first == 5)
 			{
-			    x = (float) (motor.position.x + Mathf.Sign(UnityEngine.Random.Range(-1F, 1F)) * 10);
+			    x = motor.position.x + Mathf.Sign(UnityEngine.Random.Range(-1F, 1F)) * 10;
 			    if (x == oldX)
 			    {
-				x = (float) x + Mathf.Sign(motor.position.x - x) * 10;
+				x = x + Mathf.Sign(motor.position.x - x) * 10;
 			    }
-			    barriers[first].position = new Vector3(x, (float) (-1), z);
+			    barriers[first].position = new Vector3(x, -1, z);
 			}
 			else
 			{
-			    barriers[first].position = new Vector3(x, (float) (-1), z);
+			    barriers[first].position = new Vector3(x, -1, z);
 			}
 			barriers[first].rotation = Quaternion.identity;
 			barriers[first].gameObject.SetActive(true);
@@ -245,14 +229,14 @@ public class BarrierScript : MonoBehaviour
 		    // busy, this tick spawns nothing.
 		    for (int i = 0; i < barriers.Length - 2; i++)
 		    {
-			if (((int) (barriers[i].gameObject.activeInHierarchy ? 1 : 0)) == ((int) 0))
+			if (!barriers[i].gameObject.activeInHierarchy)
 			{
 			    // Shifting one column keeps two barriers in a row off the same x.
 			    if (x == oldX)
 			    {
-				x = (float) x + Mathf.Sign(UnityEngine.Random.Range(-1F, 1F)) * 10;
+				x = x + Mathf.Sign(UnityEngine.Random.Range(-1F, 1F)) * 10;
 			    }
-			    barriers[i].position = new Vector3(x, (float) (-1), z);
+			    barriers[i].position = new Vector3(x, -1, z);
 			    barriers[i].gameObject.SetActive(true);
 			    oldX = (int) barriers[i].position.x;
 			    break;
@@ -261,7 +245,7 @@ public class BarrierScript : MonoBehaviour
 		}
 	    }
 	    // The interval shrinks with speed: 0.8 s at speed 0, 0.6 s at speed 45.
-	    yield return new WaitForSeconds((float) 0.8F - 0.2f * (float) MotorScript.speed / 45);
+	    yield return new WaitForSeconds(0.8F - 0.2f * MotorScript.speed / 45);
 	}
     }
 
@@ -285,9 +269,9 @@ public class BarrierScript : MonoBehaviour
 	{
 	    barriers[b].gameObject.SetActive(false);
 	}
-	if (((int) (enemy.gameObject.activeInHierarchy ? 1 : 0)) != 0)
+	if (enemy.gameObject.activeInHierarchy)
 	{
-	    enemy.SendMessage(((string) "Die"));
+	    enemy.SendMessage("Die");
 	}
     }
 
@@ -295,9 +279,9 @@ public class BarrierScript : MonoBehaviour
     {
 	// The flags stop a second pair of spawners starting while one already runs. The one-second
 	// wait delays the restart.
-	if (((int) (eStart ? 1 : 0)) == ((int) 0) && ((int) (bStart ? 1 : 0)) == ((int) 0))
+	if (!eStart && !bStart)
 	{
-	    yield return new WaitForSeconds((float) 1);
+	    yield return new WaitForSeconds(1);
 	    eStart = true;
 	    bStart = true;
 	    StartCoroutine(BarrierSpawn());
@@ -308,17 +292,14 @@ public class BarrierScript : MonoBehaviour
     public virtual void Update()
     {
 	// On level 6 spawning waits until lvlTimer falls below 30.
-	if (((int) index) == ((int) 6) && !(TimerScript.lvlTimer < 30))
+	if (index != 6 || TimerScript.lvlTimer < 30)
 	{
-	}
-	else
-	{
-	    if (((int) (bStart ? 1 : 0)) == ((int) 0) && ((int) (TimerScript.lvlTimer > 0.5f ? 1 : 0)) != 0)
+	    if (!bStart && TimerScript.lvlTimer > 0.5f)
 	    {
 		bStart = true;
 		StartCoroutine(BarrierSpawn());
 	    }
-	    if (((int) (eStart ? 1 : 0)) == ((int) 0) && ((int) (TimerScript.lvlTimer > eDelay ? 1 : 0)) != 0)
+	    if (!eStart && TimerScript.lvlTimer > eDelay)
 	    {
 		eStart = true;
 		StartCoroutine(EnemySpawn());
@@ -326,15 +307,11 @@ public class BarrierScript : MonoBehaviour
 	}
 	// The static flag lets the spawn coroutine ask for the enemy sound. Update passes it to
 	// Crashed once and then clears it.
-	if (((int) (playSound ? 1 : 0)) != 0)
+	if (playSound)
 	{
-	    Crashed.sound_index = (int) 5;
+	    Crashed.sound_index = 5;
 	    playSound = false;
 	}
-    }
-
-    public virtual void Main()
-    {
     }
 }
 
@@ -342,7 +319,7 @@ public class BarrierScript : MonoBehaviour
 public class BridgeScriptNew : MonoBehaviour
 {
     [NonSerialized]
-    public static object once;
+    public static bool once;
 
     private int index;
 
@@ -360,67 +337,58 @@ public class BridgeScriptNew : MonoBehaviour
 
     public string[] texts;
 
-    public BridgeScriptNew()
-    {
-    }
-
     public virtual void Start()
     {
-	if (UnityEngine.Screen.fullScreen)
+	if (Screen.fullScreen)
 	{
-	    UnityEngine.Cursor.visible = false;
+	    Cursor.visible = false;
 	}
 	else
 	{
-	    UnityEngine.Cursor.visible = true;
+	    Cursor.visible = true;
 	}
 	// once is static and so persists across scene loads. The intro plays only on the first splash
 	// with levelIndex at 0 or below. Otherwise the splash goes straight to a scene.
-	if (!Boo.Lang.Runtime.RuntimeServices.ToBool(once) && ((int) 0) >= TitleScript.levelIndex)
+	if (!once && TitleScript.levelIndex <= 0)
 	{
 	    once = true;
-	    index = (int) -1;
+	    index = -1;
 	    StartCoroutine(Intro());
 	}
 	else
 	{
-	    index = (int) TitleScript.levelIndex;
-	    if (((int) index) > -1)
+	    index = TitleScript.levelIndex;
+	    if (index > -1)
 	    {
-		UnityEngine.Application.LoadLevelAsync(((string) "S01"));
+		Application.LoadLevelAsync("S01");
 	    }
 	    else
 	    {
-		UnityEngine.Application.LoadLevelAsync(((string) "Title"));
+		Application.LoadLevelAsync("Title");
 	    }
 	}
     }
 
     public virtual System.Collections.IEnumerator Intro()
     {
-	PlayerPrefs.SetInt(((string) "GlobalVolume"), (int) 1);
-	AudioListener.volume = (float) 1;
+	PlayerPrefs.SetInt("GlobalVolume", 1);
+	AudioListener.volume = 1;
 	c.backgroundColor = fenvalia_color;
 	yield return StartCoroutine(Image_Blink(fenvalia_logo));
 	c.backgroundColor = Color.black;
 	yield return StartCoroutine(Image_Blink(jalrilia_logo));
 	// A zero stored record is taken as a first run, so default volumes are set and the tips are
 	// shown.
-	if (PlayerPrefs.GetFloat(((string) "NewRecord0")) == 0)
+	if (PlayerPrefs.GetFloat("NewRecord0") == 0)
 	{
-	    PlayerPrefs.SetFloat(((string) "Volume"), (float) 0.75);
-	    PlayerPrefs.SetFloat(((string) "MusicVolume"), (float) 0.75);
-	    if (texts.Length > 0)
+	    PlayerPrefs.SetFloat("Volume", 0.75f);
+	    PlayerPrefs.SetFloat("MusicVolume", 0.75f);
+	    for (int i = 0; i < texts.Length; i++)
 	    {
-		int i = (int) 0;
-		while (i < texts.Length)
-		{
-		    yield return StartCoroutine(Text_Blink(texts[i]));
-		    i++;
-		}
+		yield return StartCoroutine(Text_Blink(texts[i]));
 	    }
 	}
-	UnityEngine.Application.LoadLevelAsync(((string) "Title"));
+	Application.LoadLevelAsync("Title");
     }
 
     public virtual System.Collections.IEnumerator Image_Blink(Sprite new_sprite)
@@ -428,54 +396,46 @@ public class BridgeScriptNew : MonoBehaviour
 	img.sprite = new_sprite;
 	// MoveTowards reaches the target exactly, so the inequality ends the loop. At rate 5 each fade
 	// takes about 0.2 s.
-	for (; img.color.a != ((int) 1);)
+	while (img.color.a != 1)
 	{
-	    float a = Mathf.MoveTowards(img.color.a, (float) 1, (float) (UnityEngine.Time.deltaTime * 5));
-	    Color b = img.color;
-	    b.a = a;
-	    img.color = b;
-	    yield return (object) null;
+	    Color color = img.color;
+	    color.a = Mathf.MoveTowards(img.color.a, 1, Time.deltaTime * 5);
+	    img.color = color;
+	    yield return null;
 	}
-	yield return new WaitForSeconds((float) 1);
-	for (; img.color.a != ((int) 0);)
+	yield return new WaitForSeconds(1);
+	while (img.color.a != 0)
 	{
-	    float g = Mathf.MoveTowards(img.color.a, (float) 0, (float) (UnityEngine.Time.deltaTime * 5));
-	    Color h = img.color;
-	    h.a = g;
-	    img.color = h;
-	    yield return (object) null;
+	    Color color = img.color;
+	    color.a = Mathf.MoveTowards(img.color.a, 0, Time.deltaTime * 5);
+	    img.color = color;
+	    yield return null;
 	}
     }
 
     public virtual System.Collections.IEnumerator Text_Blink(string new_text)
     {
 	txt.text = new_text;
-	for (; txt.color.a != ((int) 1);)
+	while (txt.color.a != 1)
 	{
-	    float a = Mathf.MoveTowards(txt.color.a, (float) 1, (float) (UnityEngine.Time.deltaTime * 5));
-	    Color b = txt.color;
-	    b.a = a;
-	    txt.color = b;
-	    yield return (object) null;
+	    Color color = txt.color;
+	    color.a = Mathf.MoveTowards(txt.color.a, 1, Time.deltaTime * 5);
+	    txt.color = color;
+	    yield return null;
 	}
-	yield return new WaitForSeconds((float) 4);
-	for (; txt.color.a != ((int) 0);)
+	yield return new WaitForSeconds(4);
+	while (txt.color.a != 0)
 	{
-	    float g = Mathf.MoveTowards(txt.color.a, (float) 0, (float) (UnityEngine.Time.deltaTime * 5));
-	    Color h = txt.color;
-	    h.a = g;
-	    txt.color = h;
-	    yield return (object) null;
+	    Color color = txt.color;
+	    color.a = Mathf.MoveTowards(txt.color.a, 0, Time.deltaTime * 5);
+	    txt.color = color;
+	    yield return null;
 	}
     }
 
     public virtual System.Collections.IEnumerator Logo_End()
     {
-	AsyncOperation async = UnityEngine.Application.LoadLevelAsync(((string) "Title"));
+	AsyncOperation async = Application.LoadLevelAsync("Title");
 	yield return async;
-    }
-
-    public virtual void Main()
-    {
     }
 }

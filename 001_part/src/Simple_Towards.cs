@@ -8,13 +8,9 @@ public partial class Simple_Towards : MonoBehaviour
 	public Transform child, child_2, t;
 	public TitleScript ts;
 
-	public Simple_Towards()
-	{
-	}
-
 	public virtual void Update()
 	{
-		if (!(child.localPosition.z <= 100))
+		if (child.localPosition.z > 100)
 		{
 			// Moves 1000 units per second toward the viewer regardless of frame rate.
 			child.localPosition = new Vector3(child.localPosition.x, child.localPosition.y, child.localPosition.z - Time.deltaTime * 1000);
@@ -27,7 +23,7 @@ public partial class Simple_Towards : MonoBehaviour
 			t.position = new Vector3(t.position.x, UnityEngine.Random.Range(0.5f, 1.5f), t.position.z);
 			ts.Shake();
 		}
-		if (!(child_2.localPosition.z <= 100))
+		if (child_2.localPosition.z > 100)
 		{
 			child_2.localPosition = new Vector3(child_2.localPosition.x, child_2.localPosition.y, child_2.localPosition.z - Time.deltaTime * 1000);
 		}
@@ -38,9 +34,5 @@ public partial class Simple_Towards : MonoBehaviour
 			t.position = new Vector3(t.position.x, UnityEngine.Random.Range(0.5f, 1.5f), t.position.z);
 			ts.Shake();
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

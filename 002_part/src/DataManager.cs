@@ -19,25 +19,25 @@ static class DataManager
 
         SaveData data = new SaveData();
         // Keys missing from PlayerPrefs read as 0, so a first save writes zeros.
-        data.p = PlayerPrefs.GetInt("Progress Int");
-        data.d = PlayerPrefs.GetFloat("NewRecord0");
-        data.e = PlayerPrefs.GetFloat("NewRecord1");
-        data.h = PlayerPrefs.GetFloat("NewRecord2");
-        data.s = PlayerPrefs.GetFloat("NewRecord3");
-        data.a = PlayerPrefs.GetFloat("NewRecord4");
-        data.r = PlayerPrefs.GetFloat("NewRecord5");
-        data.c = PlayerPrefs.GetFloat("NewRecord6");
+        data.progress = PlayerPrefs.GetInt("Progress Int");
+        data.record0 = PlayerPrefs.GetFloat("NewRecord0");
+        data.record1 = PlayerPrefs.GetFloat("NewRecord1");
+        data.record2 = PlayerPrefs.GetFloat("NewRecord2");
+        data.record3 = PlayerPrefs.GetFloat("NewRecord3");
+        data.record4 = PlayerPrefs.GetFloat("NewRecord4");
+        data.record5 = PlayerPrefs.GetFloat("NewRecord5");
+        data.record6 = PlayerPrefs.GetFloat("NewRecord6");
 
         // The write order must match the read order in Load. The file holds no field names or
         // version.
-        bw.Write(data.p);
-        bw.Write(data.d);
-        bw.Write(data.e);
-        bw.Write(data.h);
-        bw.Write(data.s);
-        bw.Write(data.a);
-        bw.Write(data.r);
-        bw.Write(data.c);
+        bw.Write(data.progress);
+        bw.Write(data.record0);
+        bw.Write(data.record1);
+        bw.Write(data.record2);
+        bw.Write(data.record3);
+        bw.Write(data.record4);
+        bw.Write(data.record5);
+        bw.Write(data.record6);
         bw.Flush();
         file.Close();
 
@@ -51,24 +51,24 @@ static class DataManager
             FileStream file = File.Open(Application.persistentDataPath + "/SD.dat", FileMode.Open);
             BinaryReader br = new BinaryReader(file);
             SaveData data = new SaveData();
-            data.p = br.ReadInt32();
-            data.d = br.ReadSingle();
-            data.e = br.ReadSingle();
-            data.h = br.ReadSingle();
-            data.s = br.ReadSingle();
-            data.a = br.ReadSingle();
-            data.r = br.ReadSingle();
-            data.c = br.ReadSingle();
+            data.progress = br.ReadInt32();
+            data.record0 = br.ReadSingle();
+            data.record1 = br.ReadSingle();
+            data.record2 = br.ReadSingle();
+            data.record3 = br.ReadSingle();
+            data.record4 = br.ReadSingle();
+            data.record5 = br.ReadSingle();
+            data.record6 = br.ReadSingle();
             file.Close();
 
-            PlayerPrefs.SetInt("Progress Int", data.p);
-            PlayerPrefs.SetFloat("NewRecord0", data.d);
-            PlayerPrefs.SetFloat("NewRecord1", data.e);
-            PlayerPrefs.SetFloat("NewRecord2", data.h);
-            PlayerPrefs.SetFloat("NewRecord3", data.s);
-            PlayerPrefs.SetFloat("NewRecord4", data.a);
-            PlayerPrefs.SetFloat("NewRecord5", data.r);
-            PlayerPrefs.SetFloat("NewRecord6", data.c);
+            PlayerPrefs.SetInt("Progress Int", data.progress);
+            PlayerPrefs.SetFloat("NewRecord0", data.record0);
+            PlayerPrefs.SetFloat("NewRecord1", data.record1);
+            PlayerPrefs.SetFloat("NewRecord2", data.record2);
+            PlayerPrefs.SetFloat("NewRecord3", data.record3);
+            PlayerPrefs.SetFloat("NewRecord4", data.record4);
+            PlayerPrefs.SetFloat("NewRecord5", data.record5);
+            PlayerPrefs.SetFloat("NewRecord6", data.record6);
 
             Debug.Log("--- Load ---");
         }

@@ -3,6 +3,6 @@
 /// </summary>
 public class SaveData
 {
-    public int p;
-    public float d, e, h, s, a, r, c;
+    public int progress;
+    public float record0, record1, record2, record3, record4, record5, record6;
 }

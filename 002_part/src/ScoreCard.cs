@@ -20,8 +20,7 @@ public class ScoreCard : MonoBehaviour
         name.text = newName;
         newRecord *= 0.001f;
         TimeSpan ts = TimeSpan.FromSeconds(newRecord);
-        string a = string.Format("{0}", ts.TotalSeconds);
-        record.text = a;
+        record.text = string.Format("{0}", ts.TotalSeconds);
     }
     /// <summary>
     /// Marks a slot the list did not reach. ClearCard blanks the card the same way, but in grey.

@@ -249,8 +249,8 @@ public class SteamScript : MonoBehaviour
         List<Score> score_list = new List<Score>();
 
         for (int index = 0; index < pCallback.m_cEntryCount; ++index) {
-            bool LeaderboardEntry2 = SteamUserStats.GetDownloadedLeaderboardEntry(m_SteamLeaderboardEntries, index, out LeaderboardEntry, null, 0);
-            print("GetDownloadedLeaderboardEntry(" + m_SteamLeaderboardEntries + ", 0, out LeaderboardEntry, null, 0) - " + LeaderboardEntry2 + " -- " + LeaderboardEntry.m_steamIDUser + " -- " + LeaderboardEntry.m_nGlobalRank + " -- " + LeaderboardEntry.m_nScore + " -- " + LeaderboardEntry.m_cDetails + " -- " + LeaderboardEntry.m_hUGC);
+            bool entry_read = SteamUserStats.GetDownloadedLeaderboardEntry(m_SteamLeaderboardEntries, index, out LeaderboardEntry, null, 0);
+            print("GetDownloadedLeaderboardEntry(" + m_SteamLeaderboardEntries + ", 0, out LeaderboardEntry, null, 0) - " + entry_read + " -- " + LeaderboardEntry.m_steamIDUser + " -- " + LeaderboardEntry.m_nGlobalRank + " -- " + LeaderboardEntry.m_nScore + " -- " + LeaderboardEntry.m_cDetails + " -- " + LeaderboardEntry.m_hUGC);
             // m_nGlobalRank is the global rank, even when the list holds only friends or nearby
             // entries.
             int rank = LeaderboardEntry.m_nGlobalRank;

@@ -4,11 +4,6 @@ using System.Collections.Generic;
 
 public class Unity_Analytics : MonoBehaviour {
 
-	public Unity_Analytics()
-	{
-		
-	}	
-
 	public void Level_Unlocked( int level_index )
 	{
 		// The index is part of the event name, e.g. 3 gives "Level_Unlocked_3". No parameters are

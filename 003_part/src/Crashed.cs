@@ -60,7 +60,7 @@ public class Crashed : MonoBehaviour
 	private float xOffset;
 	private float yOffset;
 	private bool with_intro;
-	private float g_float;
+	private float glitch_timer;
 
 	public void Start()
 		{
@@ -254,8 +254,8 @@ public class Crashed : MonoBehaviour
 			// unlocks level i+1, and the unlock is stored in both PlayerPrefs and the static copy.
 			if(i<=TitleScript.progressInt)
 				{
-				float floazz = PlayerPrefs.GetFloat("NewRecord"+i);
-				if(floazz>30)
+				float record = PlayerPrefs.GetFloat("NewRecord"+i);
+				if(record>30)
 					{
 					if(PlayerPrefs.GetInt("Progress Int")<i+1)
 						{
@@ -263,10 +263,10 @@ public class Crashed : MonoBehaviour
 						TitleScript.progressInt = i+1;
 						}
 					}
-				if(floazz >= 60)
+				if(record >= 60)
 					rend[i].materials[0].color = Color.yellow;
 
-				else if(floazz == 0)
+				else if(record == 0)
 					{
 					rend[i].materials[0].color = Color.cyan;
 
@@ -304,38 +304,30 @@ public class Crashed : MonoBehaviour
 		string sec_str2;
 		mins1= Mathf.Floor(old_time);
 		sec1 = (Mathf.Floor(old_time*100)-mins1*100);
-		min_str1 = "";
-		if(sec1>=10)
-			{}
-		else
-			{min_str1 = "0";}
-
 		sec_str1 = "";
-		if(mins1>=10)
-			{}
-		else
+		if(sec1<10)
 			{sec_str1 = "0";}
+
+		min_str1 = "";
+		if(mins1<10)
+			{min_str1 = "0";}
 
 		mins2= Mathf.Floor(new_time);
 		sec2 = (Mathf.Floor(new_time*100)-mins2*100);
-		min_str2 = "";
-		if(sec2>=10)
-			{}
-		else
-			{min_str2 = "0";}
-
 		sec_str2 = "";
-		if(mins2>=10)
-			{}
-		else
+		if(sec2<10)
 			{sec_str2 = "0";}
+
+		min_str2 = "";
+		if(mins2<10)
+			{min_str2 = "0";}
 		// The stored best is strictly greater only when this run did not beat it, so an equal time
 		// is shown as a new record.
 		if(old_time > new_time)
-			{newText = "time " + sec_str2 + mins2 + ":" + min_str2 + sec2 + "<color=cyan>/" + sec_str1 + mins1 + ":" + min_str1 + sec1 + "</color>";}
+			{newText = "time " + min_str2 + mins2 + ":" + sec_str2 + sec2 + "<color=cyan>/" + min_str1 + mins1 + ":" + sec_str1 + sec1 + "</color>";}
 		else
 			{
-			newText = "new record " + sec_str2 + mins2 + ":" + min_str2 + sec2;
+			newText = "new record " + min_str2 + mins2 + ":" + sec_str2 + sec2;
 			newRec = true;
 			nr_ps.Play();
 			}
@@ -444,11 +436,11 @@ public class Crashed : MonoBehaviour
 					rend[y].materials[1].color = Color.white;
 					if(y<=TitleScript.progressInt)
 						{
-						float floazz = PlayerPrefs.GetFloat("NewRecord"+y);
+						float record = PlayerPrefs.GetFloat("NewRecord"+y);
 
-						if(floazz >= 60)
+						if(record >= 60)
 							rend[y].materials[0].color = Color.yellow;
-						else if(floazz == 0)
+						else if(record == 0)
 							{
 							rend[y].materials[0].color = Color.cyan;
 							if(y!=TitleScript.levelIndex)
@@ -652,7 +644,7 @@ public class Crashed : MonoBehaviour
 	public void Update()
 		{
 		Shader.SetGlobalFloat("_Shake", .5f + shakeMgt);
-		float newpx = c.WorldToScreenPoint(new Vector3(textMesh_t.position.x,textMesh_t.position.y,textMesh_t.position.z)).x/Screen.width;
+		float newpx = c.WorldToScreenPoint(textMesh_t.position).x/Screen.width;
 		Shader.SetGlobalFloat("_Target", newpx);
 
 
@@ -808,17 +800,16 @@ public class Crashed : MonoBehaviour
 		}
 
 	/// <summary>
-	/// Called only while wait is true. Once g_float rounds to 1 or more (about every 0.025 s at 20
-	/// per second), the text is replaced with a random percentage.
+	/// Called only while wait is true. Once glitch_timer rounds to 1 or more (about every 0.025 s
+	/// at 20 per second), the text is replaced with a random percentage.
 	/// </summary>
 	public void TextGlitch() 
 		{
-		g_float += Time.deltaTime*20;
-		if(Mathf.RoundToInt(g_float) > .5f ) 
+		glitch_timer += Time.deltaTime*20;
+		if(Mathf.RoundToInt(glitch_timer) > .5f ) 
 			{
-			string newglitch = "%" + Random.Range(0f,100f).ToString(); 
-			textMesh.text = newglitch;
-			g_float = 0;
+			textMesh.text = "%" + Random.Range(0f,100f).ToString();
+			glitch_timer = 0;
 			}
 		}
 
@@ -845,9 +836,6 @@ public class Crashed : MonoBehaviour
 
 	public Color redColor;
 	private int blinked;
-
-	public void Main()
-		{}
 
 	public Image[] top_icons;
 	public Text[] top_labels;

@@ -37,8 +37,7 @@ public class Enemy : MonoBehaviour {
 		rb.useGravity = false;
 		t.rotation = Quaternion.identity;
 		// Random.Range on ints excludes the upper bound, so x lands in -20..19.
-		int x = Random.Range(-20, 20);
-		t.position = t.position.Change(x: x);
+		t.position = t.position.Change(x: Random.Range(-20, 20));
 	}
 
 	public IEnumerator Rocket()
@@ -85,8 +84,7 @@ public class Enemy : MonoBehaviour {
 			rb.useGravity = true;
 			rb.freezeRotation = false;
 			rb.velocity = new Vector3 (0, 5f, 80f);
-			int x = Random.Range (-180, 180);
-			rb.angularVelocity = rb.angularVelocity.Change (x);
+			rb.angularVelocity = rb.angularVelocity.Change (Random.Range (-180, 180));
 
 			// Its pending rockets are cancelled with it, which also clears their ground marks
 			// through their OnDisable.
@@ -108,9 +106,9 @@ public class Enemy : MonoBehaviour {
 
 			// Kills made after the player is dead are not counted.
 			if (!CarScript.dead) {
-				int x1 = PlayerPrefs.GetInt ("Enemy");
-				x1 += 1;
-				PlayerPrefs.SetInt ("Enemy", x1);
+				int kills = PlayerPrefs.GetInt ("Enemy");
+				kills += 1;
+				PlayerPrefs.SetInt ("Enemy", kills);
 			}
 		}
 	}
@@ -123,12 +121,10 @@ public class Enemy : MonoBehaviour {
 	void FixedUpdate()
 	{
 		if (!dead) {
-			float x = strafeDir * 100;
-			rb.velocity = rb.velocity.Change (x);
+			rb.velocity = rb.velocity.Change (strafeDir * 100);
 			// Vertical and spin velocity decay toward zero so collisions don't knock the craft off
 			// its hover.
-			float y = Mathf.Lerp (rb.velocity.y, 0, Time.deltaTime * 10f);
-			rb.velocity = rb.velocity.Change (y: y);
+			rb.velocity = rb.velocity.Change (y: Mathf.Lerp (rb.velocity.y, 0, Time.deltaTime * 10f));
 			rb.angularVelocity = Vector3.Lerp (rb.angularVelocity, Vector3.zero, Time.deltaTime * 10f);
 		}
 
@@ -139,12 +135,9 @@ public class Enemy : MonoBehaviour {
 	void Update()
 	{
 		if (!dead) {
-			float y = Mathf.Lerp (t.position.y, 1, Time.deltaTime * 5f);
-			t.position = t.position.Change (y: y);
-			float z = Mathf.Lerp (t.position.z, motor.position.z, Time.deltaTime * 2.5f);
-			t.position = t.position.Change (z: z);
-			float z1 = Mathf.LerpAngle (t.eulerAngles.z, newStrafeDir * 45f, Time.deltaTime);
-			t.eulerAngles = t.eulerAngles.Change (z: z1);
+			t.position = t.position.Change (y: Mathf.Lerp (t.position.y, 1, Time.deltaTime * 5f));
+			t.position = t.position.Change (z: Mathf.Lerp (t.position.z, motor.position.z, Time.deltaTime * 2.5f));
+			t.eulerAngles = t.eulerAngles.Change (z: Mathf.LerpAngle (t.eulerAngles.z, newStrafeDir * 45f, Time.deltaTime));
 			// Direction is taken after the tilt is set, so the tilt lags the chase by one frame.
 			newStrafeDir = (int)Mathf.Sign (motor.position.x - t.position.x);
 			strafeDir = Mathf.Lerp (strafeDir, newStrafeDir, Time.deltaTime * 0.5f);

@@ -91,23 +91,21 @@ public class EnemyRocket : MonoBehaviour {
 		CameraScript.shakeMgt = 2;
 		// Truncated sideways gap between where the target is now and where it was marked; any gap
 		// means the player moved lanes.
-		int t = (int)(target.position.x - targetPos.x);
-		if (Mathf.Abs(t) > 0)
-			CameraScript.zAngle += Random.Range(25, 75) * Mathf.Sign(t);
+		int gap = (int)(target.position.x - targetPos.x);
+		if (Mathf.Abs(gap) > 0)
+			CameraScript.zAngle += Random.Range(25, 75) * Mathf.Sign(gap);
 		// A hit needs both the same lane and the rocket within 5 units; everything else counts as
 		// a dodge.
-		if (t == 0 && Vector3.Distance(this.t.position, target.position) < 5)
+		if (gap == 0 && Vector3.Distance(t.position, target.position) < 5)
 			CameraScript.player.gameObject.SendMessage("Death");
 		else {
-			{
-				int x = PlayerPrefs.GetInt("RocketDodge");
-				x += 1;
-				PlayerPrefs.SetInt("RocketDodge", x);
-			}
+			int dodges = PlayerPrefs.GetInt("RocketDodge");
+			dodges += 1;
+			PlayerPrefs.SetInt("RocketDodge", dodges);
 		}
 		dead = true;
 		follow = false;
-		explode.position = new Vector3(this.t.position.x, 0, this.t.position.z);
+		explode.position = new Vector3(t.position.x, 0, t.position.z);
 		explode.GetComponent<ExplodeScript>().Boom();
 		mark.gameObject.SetActive(false);
 		gameObject.SetActive (false);

@@ -29,8 +29,7 @@ public class FPS : MonoBehaviour
 		if( timeleft <= 0.0 )
 		{
 			float fps = accum / frames;
-			string format = string.Format("{0:F2}",fps);
-			text.text = "" + format;
+			text.text = string.Format("{0:F2}",fps);
 
 			timeleft = updateInterval;
 			accum = 0.0f;

@@ -31,8 +31,7 @@ public class MotorEnemy : MonoBehaviour {
 			if (newX != bolide.transform.position.x) {
 				// Int Range(-2, 2) gives -2..1, putting this point 20 or 10 left, level with, or
 				// 10 right of the motor.
-				float x = bolide.transform.position.x + Random.Range (-2, 2) * 10;
-				transform.position = transform.position.Change (x: x);
+				transform.position = transform.position.Change (x: bolide.transform.position.x + Random.Range (-2, 2) * 10);
 			}
 			yield return new WaitForSeconds (Random.Range (0.1f, 1f));
 		}

@@ -43,7 +43,6 @@ public class MotorScript : MonoBehaviour {
 		speed = startSpeed;
 		engine = 0;
 		blocked = false;
-		int a = Screen.width;
 		sWidth = Screen.width;
 		sHeight = Screen.height;
 	}
@@ -67,10 +66,7 @@ public class MotorScript : MonoBehaviour {
 	public void Touch_Control()
 	{
 		if (Input.touchCount == 1) {
-			Touch t1;
-			t1 = new Touch ();
-
-			t1 = Input.GetTouch (0);
+			Touch t1 = Input.GetTouch (0);
 			// Lane switches need the car to have caught up with tr and the previous impulse to
 			// have decayed below 0.5.
 			if (!CarScript.dead && !blocked && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject (t1.fingerId) && t1.phase == TouchPhase.Began && canMove && blocked == false)
@@ -124,11 +120,9 @@ public class MotorScript : MonoBehaviour {
 			a.pitch = UnityEngine.Random.Range(0.75f, 1f);
 			a.Play ();
 
-			{
-				int x = PlayerPrefs.GetInt ("BlockedBreak");
-				x += 1;
-				PlayerPrefs.SetInt ("BlockedBreak", x);
-			}
+			int breaks = PlayerPrefs.GetInt ("BlockedBreak");
+			breaks += 1;
+			PlayerPrefs.SetInt ("BlockedBreak", breaks);
 			
 		}
 		if (blocked && CarScript.dead)
@@ -146,8 +140,7 @@ public class MotorScript : MonoBehaviour {
 		else
 			engine = Mathf.Lerp(engine, 0, Time.deltaTime * 5);
 
-		float z = h * 90;
-		tr.eulerAngles = tr.eulerAngles.Change (z: z);
+		tr.eulerAngles = tr.eulerAngles.Change (z: h * 90);
 		h = Mathf.Lerp (h, newH, Time.deltaTime * 5);
 
 		if (CarScript.tablet)

@@ -96,8 +96,7 @@ public class TimerScript : MonoBehaviour {
 		/// index, wrapping to 0 past the end.
 		/// </summary>
 		public void Music(){
-			int i = 0 ;
-			i = Random.Range(0, sounds.Length);
+			int i = Random.Range(0, sounds.Length);
 			if (i == oldM)
 				if(i+1 == sounds.Length)
 					i = 0;
@@ -241,7 +240,7 @@ public class TimerScript : MonoBehaviour {
 		public void Shake(){
 					
 			explode.position = motor.position ;
-			((ExplodeScript)explode.GetComponent(typeof(ExplodeScript))).Boom();
+			explode.GetComponent<ExplodeScript>().Boom();
 
 			CameraScript.shakeMgt = 2 ;
 			CameraScript.bc = Color.blue ;
@@ -337,7 +336,7 @@ public class TimerScript : MonoBehaviour {
 			// With no time_warp left, timeScale climbs back to 1 at one unit per real second;
 			// while time_warp is positive it sinks toward 0.1.
 			if(time_warp <= 0){
-				if(!((Time.timeScale >= 1)))
+				if(Time.timeScale < 1)
 					Time.timeScale = Mathf.MoveTowards(Time.timeScale, 1f, Time.unscaledDeltaTime);
 			}
 			else

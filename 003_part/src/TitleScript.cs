@@ -26,7 +26,7 @@ public class TitleScript  : MonoBehaviour {
 		// Input in Update is handled only while the static selected still points at this menu.
 		selected = t;
 		c = GetComponent<Camera>();
-		ar = 1.20f - Mathf.Clamp01((float)Screen.width * 1f / (float)Screen.height - 1.3f) / 4;
+		ar = 1.20f - Mathf.Clamp01(Screen.width * 1f / Screen.height - 1.3f) / 4;
 		ar = 1.20f;
 		rend = new Renderer[letters.Length];
 		for (int i = 0; i < letters.Length; i++)
@@ -61,8 +61,7 @@ public class TitleScript  : MonoBehaviour {
 		// colour eases toward sc at about 2 per second.
 		mesh.colors = new Color[]{tc, tc, cc, cc, bc, bc};
 		// The backdrop tilts with the selected letter's x, at 5 degrees per unit.
-		float a = x * 5;
-		gradientCam.transform.eulerAngles = new Vector3(gradientCam.transform.eulerAngles.x, gradientCam.transform.eulerAngles.y, a);
+		gradientCam.transform.eulerAngles = new Vector3(gradientCam.transform.eulerAngles.x, gradientCam.transform.eulerAngles.y, x * 5);
 	}
 	
 	 public virtual void GradientStart()
@@ -74,7 +73,7 @@ public class TitleScript  : MonoBehaviour {
 		// The main camera stops drawing the gradient layer, and only the gradient camera draws it,
 		// so the backdrop is never rendered twice.
 		c.cullingMask = c.cullingMask & ~(1 << (gradientLayer & 31));
-		gradientCam = new GameObject("GradientCam", new Type[]{typeof(UnityEngine.Camera)}).GetComponent<Camera>();
+		gradientCam = new GameObject("GradientCam", typeof(Camera)).GetComponent<Camera>();
 		// Two below the main camera's depth, so the gradient camera renders first and sits behind.
 		gradientCam.depth = c.depth - 2;
 		gradientCam.farClipPlane = 2f;
@@ -88,8 +87,8 @@ public class TitleScript  : MonoBehaviour {
 		mesh.vertices = new Vector3[]{new Vector3(-10, 4, 1),new Vector3(10, 4, 1),new Vector3(-10, 0, 1),new Vector3(10, 0, 1),new Vector3(-10, -4, 1),new Vector3(10, -4, 1)};
 		mesh.triangles = new int[]{0, 1, 2, 1, 3, 2, 2, 3, 4, 3, 5, 4};
 		mat = gradient_material;
-		gradientPlane = new GameObject("Gradient", new Type[]{typeof(MeshFilter), typeof(MeshRenderer)});
-		((MeshFilter)gradientPlane.GetComponent(typeof(MeshFilter))).mesh = mesh;
+		gradientPlane = new GameObject("Gradient", typeof(MeshFilter), typeof(MeshRenderer));
+		gradientPlane.GetComponent<MeshFilter>().mesh = mesh;
 		gradientPlane.GetComponent<Renderer>().material = mat;
 		gradientPlane.layer = gradientLayer;
 		mesh.colors = new Color[]{sc, sc, sc, sc, sc, sc};
@@ -101,10 +100,9 @@ public class TitleScript  : MonoBehaviour {
 		newFOV = ar;
 		progressInt = PlayerPrefs.GetInt("Progress Int");
 		t = transform;
-		var _1 = t.position;
-		var _3 = 1;
-		_1.y = _3;
-		t.position = _1;
+		Vector3 pos = t.position;
+		pos.y = 1;
+		t.position = pos;
 		shakeMgt = 1f;
 		// The wait lets the zoom-in start before the letters light up one by one.
 		yield return new WaitForSeconds(0.25f);
@@ -163,18 +161,16 @@ public class TitleScript  : MonoBehaviour {
 		cc = new Color(UnityEngine.Random.Range(0.5f, 0.25f), 0, UnityEngine.Random.Range(0.5f, 1f));
 		bc = new Color(UnityEngine.Random.Range(1f, 0.75f), UnityEngine.Random.Range(0f, 0.25f), 0) * 2f;
 		material.SetColor("_TintColor", new Color(1,0.2f,0));
-		var _2 = 0.9f;
-		var _4 = t.position;
-		_4.y = _2;
-		t.position = _4;
+		pos = t.position;
+		pos.y = 0.9f;
+		t.position = pos;
 		a_music.pitch = 1f;
 		// Input stays blocked until the whole intro has finished.
 		wait = false;
 		shakeMgt = 2f;
-		var _5 = 0;
-		var _6 = barriers.position;
-		_6.x = _5;
-		barriers.position = _6;
+		Vector3 barriersPos = barriers.position;
+		barriersPos.x = 0;
+		barriers.position = barriersPos;
 		top_menu.SetActive(true);
 	}
 	
@@ -194,10 +190,9 @@ public class TitleScript  : MonoBehaviour {
 		wait = true;
 		text.text = string.Empty;
 		x = 0;
-		var _1 = t.position.x - UnityEngine.Random.Range(0f, 0.25f);
-		var _3 = t.position;
-		_3.x = _1;
-		t.position = _3;
+		Vector3 pos = t.position;
+		pos.x = t.position.x - UnityEngine.Random.Range(0f, 0.25f);
+		t.position = pos;
 		a_music.pitch = 0.5f;
 		p_sparks.Emit(25);
 		a_sparks.pitch = 0.5f;
@@ -290,10 +285,9 @@ public class TitleScript  : MonoBehaviour {
 			top_menu.SetActive(false);
 			a_music.Stop();
 			off = true;
-			var _7 = -500;
-			var _9 = barriers.position;
-			_9.x = _7;
-			barriers.position = _9;
+			Vector3 barriersPos = barriers.position;
+			barriersPos.x = -500;
+			barriers.position = barriersPos;
 			PlaySound(1);
 			bc = Color.black;
 			cc = Color.black;
@@ -312,10 +306,9 @@ public class TitleScript  : MonoBehaviour {
 				y++;
 			}
 			newFOV = ar;
-			var _10 = 0;
-			var _12 = text.color;
-			_12.a = _10;
-			text.color = _12;
+			Color textColor = text.color;
+			textColor.a = 0;
+			text.color = textColor;
 			shakeMgt = 3;
 			a_music.pitch = 0.5f;
 			p_sparks.Emit(25);
@@ -325,10 +318,9 @@ public class TitleScript  : MonoBehaviour {
 			{
 				if (letters[i] != hit_obj)
 				{
-					var _14 = 0.4f;
-					var _16 = letters[i].localPosition;
-					_16.y = _14;
-					letters[i].localPosition = _16;
+					Vector3 localPos = letters[i].localPosition;
+					localPos.y = 0.4f;
+					letters[i].localPosition = localPos;
 					rend[i].materials[1].color = Color.white;
 					rend[i].materials[0].color = Color.clear;
 					letters[i].localEulerAngles = new Vector3(0f, 180f, 0f);
@@ -394,9 +386,9 @@ public class TitleScript  : MonoBehaviour {
 					// Records store minutes as the integer part and seconds as two hundredths
 					// digits, e.g. 1.07 gives minutes 1 and seconds 107 - 100 = 7, shown as
 					// "1:07".
-					float @record = PlayerPrefs.GetFloat(("NewRecord" + y));
-					float minutes = Mathf.Floor(@record);
-					float seconds = Mathf.Floor(@record * 100) - minutes * 100;
+					float record = PlayerPrefs.GetFloat("NewRecord" + y);
+					float minutes = Mathf.Floor(record);
+					float seconds = Mathf.Floor(record * 100) - minutes * 100;
 					string sec = null;
 					// A single-digit seconds value gets a leading "0".
 					if (seconds < 10)
@@ -407,7 +399,7 @@ public class TitleScript  : MonoBehaviour {
 					{
 						sec = null;
 					}
-					if (@record != 0)
+					if (record != 0)
 					{
 						newText = "^\nbest " + minutes + ":" + sec + seconds;
 					}
@@ -464,14 +456,14 @@ public class TitleScript  : MonoBehaviour {
 		{
 			selected_letter = 0;
 		}
-		StartCoroutine_Auto(SelectLevel(letters[(selected_letter)].transform));
+		StartCoroutine_Auto(SelectLevel(letters[selected_letter].transform));
 	}
 	
 	 public virtual void Accept()
 	{
 		if (x != 0)
 		{
-			StartCoroutine_Auto(SelectLevel(letters[(selected_letter)].transform));
+			StartCoroutine_Auto(SelectLevel(letters[selected_letter].transform));
 		}
 	}
 	
@@ -497,20 +489,18 @@ public class TitleScript  : MonoBehaviour {
 		top_menu.SetActive(false);
 		off = true;
 		a_music.Stop();
-		var _2 = -500;
-		var _4 = barriers.position;
-		_4.x = _2;
-		barriers.position = _4;
+		Vector3 barriersPos = barriers.position;
+		barriersPos.x = -500;
+		barriers.position = barriersPos;
 		PlaySound(1);
 		bc = Color.black;
 		cc = Color.black;
 		tc = Color.black;
 		material.SetColor("_TintColor", Color.black);
 		newFOV = ar;
-		var _5 = 0;
-		var _7 = text.color;
-		_7.a = _5;
-		text.color = _7;
+		Color textColor = text.color;
+		textColor.a = 0;
+		text.color = textColor;
 		shakeMgt = 3;
 		a_music.pitch = 0.5f;
 		p_sparks.Emit(25);
@@ -564,19 +554,16 @@ public class TitleScript  : MonoBehaviour {
 		
 		shakeV = new Vector3(UnityEngine.Random.Range(-shakeMgt, shakeMgt) / 2, 180 + UnityEngine.Random.Range(-shakeMgt, shakeMgt), UnityEngine.Random.Range(-shakeMgt, shakeMgt) / 2);
 		t.eulerAngles = shakeV;
-		var _1 = x;
-		var _3 = text.transform.position;
-		_3.x = _1;
-		text.transform.position = _3;
+		Vector3 textPos = text.transform.position;
+		textPos.x = x;
+		text.transform.position = textPos;
 		// The camera eases toward half the text's x, so it follows the selection only partway.
-		float a = Mathf.Lerp(t.position.x, x / 2, Time.deltaTime * 5);
-		var _5 = t.position;
-		_5.x = a;
-		t.position = _5;
-		float z = Mathf.Lerp(t.position.z, 2f, Time.deltaTime * 5);
-		var _6 = t.position;
-		_6.z = z;
-		t.position = _6;
+		Vector3 pos = t.position;
+		pos.x = Mathf.Lerp(t.position.x, x / 2, Time.deltaTime * 5);
+		t.position = pos;
+		pos = t.position;
+		pos.z = Mathf.Lerp(t.position.z, 2f, Time.deltaTime * 5);
+		t.position = pos;
 		// The picked letter does not flicker while the text reads "new" or "and again", unless the
 		// menu is closing.
 		if ((newText != "^\nnew" && newText != "^\nand again") || off)
@@ -650,14 +637,14 @@ public class TitleScript  : MonoBehaviour {
 	
 	 public virtual void TextGlitch()
 	{
-		g_float += Time.deltaTime * 20;
-		// The rounded value passes once g_float reaches 0.5, so at 20 per second the text changes
+		glitch_timer += Time.deltaTime * 20;
+		// The rounded value passes once glitch_timer reaches 0.5, so at 20 per second the text changes
 		// about every 0.025 s.
-		if (Mathf.RoundToInt(g_float) > 0.1f)
+		if (Mathf.RoundToInt(glitch_timer) > 0.1f)
 		{
 			persents = "%" + UnityEngine.Random.Range(0f, 100f);
 			text.text = persents;
-			g_float = 0;
+			glitch_timer = 0;
 		}
 	}
 
@@ -715,6 +702,6 @@ public class TitleScript  : MonoBehaviour {
 	public Material material;
 	public int selected_letter;
 	public bool select;
-	private float g_float;
+	private float glitch_timer;
 	private string persents;
 }

@@ -26,9 +26,8 @@ public class Towards : MonoBehaviour {
         // The marker is unparented so it keeps its own position instead of travelling with the
         // barrier.
         mark.parent = null;
-        float y = 1;
         Vector3 pos = mark.position;
-        pos.y = y;
+        pos.y = 1;
         mark.position = pos;
         mark.localScale = new Vector3(left, 1, 1);
     }
@@ -52,15 +51,13 @@ public class Towards : MonoBehaviour {
         // The first enable comes before Start, which looks the marker up too late for it.
         if (!mark) mark = t.Find("Choice");
         mark.gameObject.SetActive(true);
-        float z = 5;
         Vector3 pos = mark.position;
-        pos.z = z;
+        pos.z = 5;
         mark.position = pos;
         //z is length from player at which we see it appear. 
-        float x = t.position.x;
-        Vector3 pos2 = mark.position;
-        pos2.x = x;
-        mark.position = pos2;
+        pos = mark.position;
+        pos.x = t.position.x;
+        mark.position = pos;
         mark.localScale = new Vector3(left, 1, 1);
         mark.GetComponent<AudioSource>().pitch = Random.Range(0.45f, 1);
         CameraScript.target = mark;
@@ -72,9 +69,8 @@ public class Towards : MonoBehaviour {
 		// MoveTowards lands exactly on the target, so this exact comparison does end; growth runs
 		// at 5 units of height per second.
 		while (t.localScale.y != new_scale.y) {
-			float y = Mathf.MoveTowards(t.localScale.y, new_scale.y, Time.deltaTime*5);
             Vector3 scale = t.localScale;
-            scale.y = y;
+            scale.y = Mathf.MoveTowards(t.localScale.y, new_scale.y, Time.deltaTime*5);
             t.localScale = scale;
             yield return null;
 		}
@@ -180,8 +176,5 @@ public class Towards : MonoBehaviour {
               else if (mark) mark.gameObject.SetActive(false);
           }
       }
-  }
-  void Main()
-  {
   }
 }

@@ -98,8 +98,7 @@ public class CameraScript : MonoBehaviour {
 
 		if (on) {
 			Shader.SetGlobalFloat("_Shake", 0.25f + shakeMgt);
-			float a = GetComponent<Camera>().WorldToScreenPoint(player.position).x / Screen.width;
-			Shader.SetGlobalFloat("_Target", a);
+			Shader.SetGlobalFloat("_Target", GetComponent<Camera>().WorldToScreenPoint(player.position).x / Screen.width);
 		}
 
 		if (!target || CarScript.dead)
